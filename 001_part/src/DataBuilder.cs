@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
 using Data;
+namespace Data;
 
 public sealed class DataBuilder : TypeModel
 {

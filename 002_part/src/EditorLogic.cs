@@ -273,7 +273,7 @@ public class EditorLogic : MonoBehaviour {
 				DeleteUpWall (thisT);
 			}
 			
-			else if (!thisT.hasUpWall && thisT.index/maxX != (maxX-1)) {
+			else if (!thisT.hasUpWall && thisT.index/maxX != (thisLevel.height-1)) {
 				AddUpWall(thisT);
 			}
 			onDragging = true;
@@ -355,7 +355,7 @@ public class EditorLogic : MonoBehaviour {
 				DeleteUpFrame (thisT);
 			}
 			
-			else if (!thisT.hasUpFrame && thisT.index/maxX != (maxX-1)) {
+			else if (!thisT.hasUpFrame && thisT.index/maxX != (thisLevel.height-1)) {
 				AddUpFrame (thisT);
 			}
 			onDragging = true;

@@ -489,7 +489,7 @@ public class Logic : MonoBehaviour
 		if(AllHoleConnectedButNotCleared())
 		{
 			var p = PlaySceneHandler.CurrentPack.name + "_" + PlaySceneHandler.levelIdx;
-			GARLATORHelper.logEvent("AllHoleConnectedButNotCleared", p);
+			DWATTHelper.logEvent("AllHoleConnectedButNotCleared", p);
 			undoBtnJump.Do();
 		}
 

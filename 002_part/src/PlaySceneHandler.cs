@@ -418,7 +418,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         case "Prev":
             DWATTHelper.endStageEvent(false, 1);
             BMSoundHelper.Play("button_click", false, 1f);
-            // Prev stops at the first level and Next stops at index 24. The end event and click
+            // Prev stops at the first level and Next at the pack's last level. The end event and click
             // sound fire even when the index does not move.
             if (levelIdx == 0) return;
             levelIdx--;
@@ -427,7 +427,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         case "Next":
             DWATTHelper.endStageEvent(false, 1);
             BMSoundHelper.Play("button_click", false, 1f);
-            if (levelIdx == 24) return;
+            if (levelIdx == CurrentPack.levels.Length - 1) return;
             levelIdx++;
             StartLevel ();
             break;

@@ -105,6 +105,10 @@ public class Tile : BMRecycler {
 	public void RefreshFrame(){ frame.Refresh(); }
 	public void RefreshBlock(){ block.SetActive(hasBlock); }
 
+	// Neighbour cells never wrap across rows; GetNear finds floor tiles only, IsBlock block cells.
+	public Tile GetNear(DIR dir){ return TileUtil.GetTile(TileUtil.GetNearIndex(index, dir)); }
+	public bool IsBlock(DIR dir){ int near = TileUtil.GetNearIndex(index, dir); return near != -1 && Board.blockList.Exists(t => t.index == near); }
+
 	/// <summary>
 	/// Any change of links or colour marks the tile dirty; RefreshPipe does nothing on a clean
 	/// tile.

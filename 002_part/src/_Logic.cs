@@ -350,7 +350,7 @@ public class _Logic : MonoBehaviour
             var matrix = PlaySceneHandler.CurrentLevel.flows;
             int completedLineCount =
                 pipeLines
-                    .Where(p => FullFlows.Any(l => p.Select(t => t.index).ToList().IsSame(l)))
+                    .Where(p => FullFlows.Any(l => p.Select(t => t.index).ToList().IsSameList(l)))
                     .Count();
             // True when exactly one line is not yet a full flow. For example, with 5 colors, 4 of
             // the lines must match their full flow.
