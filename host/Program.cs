@@ -216,6 +216,11 @@ public static class Program
 			Console.WriteLine("the button does not respond (the scene is locked)");
 			return;
 		}
+		if (Scene.OpenPopups.Count > 0 && RootOf(target.gameObject).name != Scene.OpenPopups[Scene.OpenPopups.Count - 1])
+		{
+			Console.WriteLine("the button does not respond (a popup is on top)");
+			return;
+		}
 		if (button == null && buttonName != null && AccessOpt.GetChildOrNull(RootOf(target.gameObject), buttonName) != null)
 		{
 			Console.WriteLine("the button does not respond (" + buttonName + " is hidden)");
@@ -414,7 +419,7 @@ public static class Program
 			if (pager == null || !go.activeInHierarchy)
 				continue;
 			for (int i = 0; i < pager.customPages.Length; i++)
-				if (i != pager.PageIndex && pager.customPages[i] != null)
+				if (pager.customPages[i] != null && pager.customPages[i] != pager.customPages[pager.PageIndex])
 					hidden.Add(pager.customPages[i]);
 		}
 		return hidden;
