@@ -191,6 +191,7 @@ public class Logic : MonoBehaviour
 		savedPipeLines.ForEach(p => p.Clear());
 		colorIdx = -1;
 		Logic.moveCount = 0;
+		canUndo = false;
 
 		hint.Refresh();
 		
