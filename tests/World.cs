@@ -24,6 +24,9 @@ public static class World
 			director.SetActive(true);
 			EngineLoop.RunSeconds(0.1f);
 		}
+		// A test that failed between Down and Up leaves the finger on the board.
+		EngineLoop.SetPointer(Vector3.zero, false, null);
+		EngineLoop.RunFrame();
 		while (Scene.OpenPopups.Count > 0)
 			Scene.ClosePopup(Scene.OpenPopups[Scene.OpenPopups.Count - 1], null);
 		if (Scene.IsLocked)
