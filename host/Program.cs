@@ -453,7 +453,13 @@ public static class Program
 		{
 			Describe(Scene.CurrentName, hidden, sb);
 			if (Scene.CurrentName == "PlayScene")
+			{
+				// The zoom bar's camera zoom, which nothing else on the screen shows.
+				foreach (GameObject go in EngineLoop.AllObjects)
+					if (go.activeInHierarchy && go.GetComponent<TopOverlayHandler>() is TopOverlayHandler overlay)
+						sb.Append("zoom: ").Append(((tk2dCamera)typeof(TopOverlayHandler).GetField("playSceneCam", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(overlay)).ZoomFactor).Append('\n');
 				PrintPlayBoard(sb);
+			}
 			else if (Scene.CurrentName == "EditorScene")
 				PrintEditorBoard(sb);
 		}
