@@ -236,6 +236,10 @@ public static class Program
 			}
 		}
 
+		// The finger goes down and up on the button before it sends its message.
+		if (button != null && button.GetComponent<tk2dUIItem>() != null)
+			button.GetComponent<tk2dUIItem>().SimulateClick();
+
 		object[] args = null;
 		GameObject temp = null;
 		ParameterInfo[] parameters = method.GetParameters();
