@@ -579,37 +579,16 @@ public static class Program
 			if (t.index >= 0 && t.index < cells.Length)
 				cells[t.index] = t;
 
-		sb.Append("board ").Append(width).Append('x').Append(height).Append(":\n");
-		for (int y = height - 1; y >= 0; y--)
+		PrintGrid(sb, "board", width, height, i =>
 		{
-			StringBuilder walls = new StringBuilder("     ");
-			StringBuilder row = new StringBuilder(string.Format("{0,4} ", y * width));
-			bool anyWall = false;
-			for (int x = 0; x < width; x++)
-			{
-				Tile t = cells[y * width + x];
-				char cell = ' ';
-				if (t != null)
-				{
-					if (t.hasBlock)
-						cell = '#';
-					else if (t.IsHole)
-						cell = (char)('A' + t.holeColorIdx);
-					else if (t.pipeColorIdx != -1)
-						cell = (char)('a' + t.pipeColorIdx);
-					else
-						cell = '.';
-				}
-				char up = t == null ? ' ' : t.hasUpWall ? '_' : t.hasUpArtWall ? '=' : ' ';
-				char right = t == null ? ' ' : t.hasRightWall ? '|' : t.hasRightArtWall ? ':' : ' ';
-				anyWall |= up != ' ';
-				walls.Append(up).Append(' ');
-				row.Append(cell).Append(right);
-			}
-			if (anyWall)
-				sb.Append(walls.ToString().TrimEnd()).Append('\n');
-			sb.Append(row.ToString().TrimEnd()).Append('\n');
-		}
+			Tile t = cells[i];
+			if (t == null)
+				return null;
+			char cell = t.hasBlock ? '#' : t.IsHole ? (char)('A' + t.holeColorIdx) : t.pipeColorIdx != -1 ? (char)('a' + t.pipeColorIdx) : '.';
+			char up = t.hasUpWall ? '_' : t.hasUpArtWall ? '=' : ' ';
+			char right = t.hasRightWall ? '|' : t.hasRightArtWall ? ':' : ' ';
+			return new string(new[] { cell, up, right });
+		});
 	}
 
 	static void PrintEditorBoard(StringBuilder sb)
@@ -624,7 +603,25 @@ public static class Program
 			if (t.index >= 0 && t.index < cells.Length)
 				cells[t.index] = t;
 
-		sb.Append("editor board ").Append(width).Append('x').Append(height).Append(":\n");
+		PrintGrid(sb, "editor board", width, height, i =>
+		{
+			EditorTileProperty t = cells[i];
+			if (t == null)
+				return null;
+			char cell = t.hasBlock ? '#' : t.colorIdx == -1 ? '.' : (char)((t.isHole ? 'A' : 'a') + t.colorIdx);
+			char up = t.hasUpWall ? '_' : t.hasUpFrame ? '=' : ' ';
+			char right = t.hasRightWall ? '|' : t.hasRightFrame ? ':' : ' ';
+			return new string(new[] { cell, up, right });
+		});
+	}
+
+	/// <summary>
+	/// Rows top to bottom, each led by the index of its first cell; cellAt gives a cell's mark, its
+	/// upper side and its right side, or null where there is no tile.
+	/// </summary>
+	static void PrintGrid(StringBuilder sb, string title, int width, int height, Func<int, string> cellAt)
+	{
+		sb.Append(title).Append(' ').Append(width).Append('x').Append(height).Append(":\n");
 		for (int y = height - 1; y >= 0; y--)
 		{
 			StringBuilder walls = new StringBuilder("     ");
@@ -632,22 +629,10 @@ public static class Program
 			bool anyWall = false;
 			for (int x = 0; x < width; x++)
 			{
-				EditorTileProperty t = cells[y * width + x];
-				char cell = ' ';
-				if (t != null)
-				{
-					if (t.hasBlock)
-						cell = '#';
-					else if (t.colorIdx == -1)
-						cell = '.';
-					else
-						cell = (char)((t.isHole ? 'A' : 'a') + t.colorIdx);
-				}
-				char up = t == null ? ' ' : t.hasUpWall ? '_' : t.hasUpFrame ? '=' : ' ';
-				char right = t == null ? ' ' : t.hasRightWall ? '|' : t.hasRightFrame ? ':' : ' ';
-				anyWall |= up != ' ';
-				walls.Append(up).Append(' ');
-				row.Append(cell).Append(right);
+				string c = cellAt(y * width + x) ?? "   ";
+				anyWall |= c[1] != ' ';
+				walls.Append(c[1]).Append(' ');
+				row.Append(c[0]).Append(c[2]);
 			}
 			if (anyWall)
 				sb.Append(walls.ToString().TrimEnd()).Append('\n');
