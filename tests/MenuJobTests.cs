@@ -246,6 +246,19 @@ public class MenuJobTests
 			Assert.Equal(13, sc.Length);
 			Assert.EndsWith("(the game quit)\n", sc[12]);
 		}
+		// During a clear's band the back key is ignored: the clear popup comes and the next level's
+		// buttons act.
+		using (var s = new Session())
+		{
+			Seed(s, "i\tTutoDone\t1");
+			string[] sc = s.Run(Play, Basic, Level(0), "down 0", "drag 1", "drag 2", "up", "down 3", "drag 6", "drag 7",
+				"drag 4", "drag 5", "drag 8", "up", "back", "wait 1", "send ClearPopupHandler OnClick btn_next",
+				"send PlaySceneHandler OnClick Back");
+			Assert.Contains("scene: PlayScene\npopups: (none)\n", sc[15]);
+			Assert.Contains("popups: ClearPopup\n", sc[16]);
+			Assert.Contains("levelLabel: LEVEL 2\n", sc[17]);
+			Assert.Contains("scene: LevelScene", sc[18]);
+		}
 	}
 
 	[Fact]

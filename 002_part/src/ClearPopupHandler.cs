@@ -141,6 +141,9 @@ public class ClearPopupHandler : MonoBehaviour, IPopupWnd {
 
     private void OnEscape()
     {
+        if (enableBtn == false)
+            return;
+
         Scene.ClosePopup("ClearPopup", "x");
     }
 

@@ -483,6 +483,9 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
     /// </summary>
     void OnEscape()
     {
+        if (!enableBtn)
+            return;
+
         DWATTHelper.endStageEvent(false, 1);
         BMSoundHelper.Play("button_back", false, 1f);
         if (lastSceneName.Equals("MainScene"))
