@@ -140,7 +140,8 @@ public class ClearJobTests
 		{
 			List<string> c = Start();
 			int locked = c.Count;
-			Add(c, Basic, "send LevelPage OnClickLevel level_0", Solve(1, 0), "wait 1", "send ClearPopupHandler OnClick btn_next");
+			int first = Add(c, Basic, "send LevelPage OnClickLevel level_0", Solve(1, 0), "wait 1");
+			Add(c, "send ClearPopupHandler OnClick btn_next");
 			Add(c, Solve(1, 1), "wait 1", "send ClearPopupHandler OnClick btn_next", Solve(1, 2));
 			int popup = Add(c, "wait 0.5");
 			int blocked = Add(c, "send ClearPopupHandler OnClick btn_x");
@@ -152,6 +153,9 @@ public class ClearJobTests
 			string[] screens = s.Run(c.ToArray());
 
 			Assert.Contains("* PackageButton#1: Square | Bigger square boards | 3\n", screens[locked]);
+			// Packs open from the start are not offered.
+			Assert.Equal("ClearPopup", Popups(screens[first]));
+			Assert.DoesNotContain("btn_go", screens[first]);
 			Assert.Equal("ClearPopup", Popups(screens[popup]));
 			Assert.Contains("packName: Square Package\n* btn_go\n", screens[popup]);
 			// The clear popup's buttons wait for the open popup.
@@ -166,11 +170,18 @@ public class ClearJobTests
 			Assert.Contains("titleLabel: Square\n", screens[go]);
 			Assert.Contains("* PackageButton#1: Square | Bigger square boards | 0/8\n", screens[packs]);
 
-			// Announced once, also after a restart.
+			// Announced once, also after a restart; offered until a Square level is played.
 			c = Restart();
 			int last = Add(c, "send LevelPage OnClickLevel level_4", Solve(1, 4), "wait 2");
+			Add(c, "send ClearPopupHandler OnClick btn_x", "send LevelSceneHandler OnClickBackButton",
+				"send PackageButton#1 OnClickPackageButton", "send LevelPage OnClickLevel level_0",
+				"send PlaySceneHandler OnClick Back", "send LevelSceneHandler OnClickBackButton", Basic);
+			int played = Add(c, "send LevelPage OnClickLevel level_5", Solve(1, 5), "wait 2");
 			screens = s.Run(c.ToArray());
 			Assert.Equal("ClearPopup", Popups(screens[last]));
+			Assert.Contains("packName: Square Package\n", screens[last]);
+			Assert.Equal("ClearPopup", Popups(screens[played]));
+			Assert.DoesNotContain("btn_go", screens[played]);
 		}
 	}
 

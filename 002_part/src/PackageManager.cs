@@ -44,8 +44,9 @@ public class PackageManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The first open pack the player has not played yet, to offer going there, or null. Packs
-	/// that are not listed (the tutorial) and the pack being played are left out.
+	/// The first pack the player's clears opened (its record is open) that the player has not
+	/// played yet, to offer going there, or null. Packs that are not listed (the tutorial) and the
+	/// pack being played are left out.
 	/// </summary>
 	public Package NeedShowUnlockPopup
 	{
@@ -56,7 +57,7 @@ public class PackageManager : MonoBehaviour
 				Package p = packs[i];
 				if (!p.onLive || p.name == "tutorial" || i == PlaySceneHandler.packIdx)
 					continue;
-				if (!p.isOpen && !p.record.isOpen)
+				if (!p.record.isOpen)
 					continue;
 				if (PlayerPrefs.GetInt(p.name + "_played", 0) == 0)
 					return p;
