@@ -99,7 +99,8 @@ public class ToolJobTests
 	[Fact]
 	public void Job23_PackFilesSortedAndLowered()
 	{
-		int[] nums = ((Root)Read(Shipped("A"), typeof(Root))).packs[3].levels.Select(l => l.num).ToArray();
+		Level[] levels = ((Root)Read(Shipped("A"), typeof(Root))).packs[3].levels;
+		int[] nums = levels.Select(l => l.num).ToArray();
 		using (var s = new Session())
 		{
 			string[] sc = s.Run("sort 3", "minus 3");
@@ -108,6 +109,12 @@ public class ToolJobTests
 			Assert.Equal(nums.OrderBy(n => n), Nums(System.IO.Path.Combine(dir, "new_package.txt")));
 			Assert.Contains("wrote ", sc[2]);
 			Assert.Equal(nums.Select(n => n - 1), Nums(System.IO.Path.Combine(dir, "wall_package.txt")));
+			// As JsonFx writes them: byte arrays as numbers, no get-only properties.
+			string text = File.ReadAllText(System.IO.Path.Combine(dir, "wall_package.txt"));
+			JsonElement flows = JsonDocument.Parse(text).RootElement[0].GetProperty("flows");
+			Assert.Equal(levels[0].flows, flows.EnumerateArray().Select(f => f.EnumerateArray().Select(b => b.GetByte()).ToArray()));
+			Assert.DoesNotContain("MinMoveCount", text);
+			Assert.DoesNotContain("record", text);
 		}
 	}
 

@@ -1,4 +1,3 @@
-using System.Text.Json.Serialization;
 using UnityEngine;
 
 // The game data read through DataBuilder. The fields are the shipped data and stay read-only;
@@ -52,7 +51,6 @@ namespace Data
 		/// <summary>
 		/// Loaded from PlayerPrefs on the first read; LoadContext reads it again.
 		/// </summary>
-		[JsonIgnore]
 		public LevelRecord record
 		{
 			get {
@@ -131,7 +129,6 @@ namespace Data
 		/// <summary>
 		/// Loaded from PlayerPrefs on the first read.
 		/// </summary>
-		[JsonIgnore]
 		public PackageRecord record
 		{
 			get {
