@@ -113,6 +113,8 @@ public static class Program
 
 			case "wait":
 				EngineLoop.RunSeconds(float.Parse(Arg(w, 1), CultureInfo.InvariantCulture));
+				// Real time passes too, as the game tells a double tap by the clock.
+				System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(Arg(w, 1), CultureInfo.InvariantCulture)));
 				break;
 
 			case "network":

@@ -83,7 +83,7 @@ public class PlayJobTests
 		{
 			string[] screens = Wall(s, "down 4", "drag 3", "drag 8", "drag 0", "drag 15", "up",
 				"down 9", "drag 8", "drag 23", "drag 5", "drag 11", "drag 16", "up",
-				"down 22", "up", "down 22", "up");
+				"down 22", "up", "down 22", "up", "down 18", "drag 19", "up", "wait 1", "down 19", "drag 24", "up");
 			Assert.Contains("   0 . . . a A", screens[2]);
 			Assert.Equal(Board(screens[2]), Board(screens[3]));
 			Assert.Contains("   0 a a a a A", screens[4]);
@@ -102,6 +102,8 @@ public class PlayJobTests
 			Assert.Contains("Move: 2/4", screens[13]);
 			Assert.Contains("  20 A d D . .", screens[16]);
 			Assert.Contains("Pipe: 70%", screens[17]);
+			// After a wait, a press on a pipe's end carries it on instead of routing it.
+			Assert.Contains("  20 A d D . c\n  15 a D B C c\n", screens[23]);
 		}
 	}
 
