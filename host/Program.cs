@@ -112,9 +112,10 @@ public static class Program
 				break;
 
 			case "wait":
-				EngineLoop.RunSeconds(float.Parse(Arg(w, 1), CultureInfo.InvariantCulture));
+				float seconds = float.Parse(Arg(w, 1), CultureInfo.InvariantCulture);
+				EngineLoop.RunSeconds(seconds);
 				// Real time passes too, as the game tells a double tap by the clock.
-				System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(Arg(w, 1), CultureInfo.InvariantCulture)));
+				System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
 				break;
 
 			case "network":
