@@ -382,22 +382,26 @@ namespace UnityEngine
 			EngineLoop.Call(this, "Awake");
 		}
 
+		// As in the engine, only a coroutine started by name can be stopped by name.
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			string typeName = routine.GetType().Name;
-			int end = typeName.IndexOf('>');
-			return StartCoroutine(routine, typeName.StartsWith("<") && end > 0 ? typeName.Substring(1, end - 1) : null);
+			return StartCoroutine(routine, null);
 		}
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			var m = EngineLoop.FindMessage(GetType(), methodName, false);
+			return StartCoroutine(methodName, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			var m = EngineLoop.FindMessage(GetType(), methodName, value != null);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			return StartCoroutine((IEnumerator)m.Invoke(this, null), methodName);
+			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null), methodName);
 		}
 
 		Coroutine StartCoroutine(IEnumerator routine, string name)
@@ -1044,6 +1048,7 @@ namespace UnityEngine
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Clamp01(float f) { return f < 0f ? 0f : f > 1f ? 1f : f; }
 		public static int Min(int a, int b) { return Math.Min(a, b); }
+		public static float Min(float a, float b) { return Math.Min(a, b); }
 	}
 
 	public struct Rect

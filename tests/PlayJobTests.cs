@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -153,6 +154,16 @@ public class PlayJobTests
 			Assert.Contains("* Hint: +", screens[11]);
 			Assert.Contains("popups: (none)", screens[11]);
 			Assert.Contains("popups: StorePopup", screens[12]);
+		}
+		using (var s = new Session())
+		{
+			// Pipe b runs through a's path to its own hole; the hint for a cuts it at tile 10, and its
+			// tail (6 to 9) is emptied, so the level does not clear.
+			File.AppendAllText(s.PrefsFile, "i\twallet_hint\t1\n");
+			string[] screens = s.Run(Join(ToWall, Line(14, 24, 23, 18), Line(16, 21, 22), Line(17, 12, 10, 5, 9), new[] { Hint, "wait 2" }));
+			Assert.Contains("   5 a . . . B", screens[screens.Length - 2]);
+			Assert.Contains("Pipe: 83%", screens[screens.Length - 2]);
+			Assert.Contains("popups: (none)", screens[screens.Length - 1]);
 		}
 	}
 

@@ -205,6 +205,23 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void LevelScene_HandsThePagerOnePagePerThirtyLevelsOnEveryVisit()
+	{
+		World.Fresh();
+		LevelSceneHandler handler = EngineLoop.AllObjects.Select(o => o.GetComponent<LevelSceneHandler>()).First(h => h != null);
+		var pager = (tk2dUIScrollPage)typeof(LevelSceneHandler).GetField("pager", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(handler);
+		for (int visit = 0; visit < 2; visit++)
+		{
+			Scene.ChangeTo("LevelScene", DataContainer<Root>.Data.packs[1]);
+			EngineLoop.RunSeconds(0.1f);
+			Assert.Equal(2, pager.PageCount);
+			Assert.Equal(2, pager.customPages.Length);
+			Scene.ChangeTo("PackageScene", null);
+			EngineLoop.RunSeconds(0.1f);
+		}
+	}
+
+	[Fact]
 	public void Records_KeepBestMovesAndLastPlaceSurviveReloadAndUnlockByTotalClears()
 	{
 		World.Fresh();

@@ -58,7 +58,8 @@ public class ToolJobTests
 		{
 			string[] cmds = new[] { Editor, "send EditorColorBtn#2 OnClick", "send EditorSceneHandler OnClickRemoveLine" }
 				.Concat(Path(0, 1, 2)).Concat(Tool("putUpWall", 3)).Concat(Tool("putBlock", 4))
-				.Concat(Tool("putRightFrame", 5)).Concat(Tool("putBlock", 4)).ToArray();
+				.Concat(Tool("putRightFrame", 5)).Concat(Tool("putBlock", 4))
+				.Append("send EditorColorBtn#4 OnClick").Concat(Path(4, 5)).ToArray();
 			string[] sc = s.Run(cmds);
 			Assert.Contains("scene: EditorScene", sc[1]);
 			Assert.Contains("editor board 5x5:\n  20 b b b b b\n  15 B A a A B\n  10 C D d d C\n   5 c D d d c\n   0 c c c c c\n", sc[1]);
@@ -69,6 +70,8 @@ public class ToolJobTests
 			Assert.Contains("   0 C c C . #\n", sc[14]);
 			Assert.Contains("   5 .:D d d .\n", sc[18]);
 			Assert.Contains("   0 C c C . .\n", sc[22]);
+			// A side step does not wrap from the end of one row to the start of the next.
+			Assert.Contains("   5 .:D d d .\n           _\n   0 C c C . e\n", sc[26]);
 		}
 	}
 
@@ -80,7 +83,9 @@ public class ToolJobTests
 			string[] cmds = new[] { Editor, "set EditorControlPanel packIdx 3", "set EditorControlPanel levelIdx 2", "send EditorControlPanel Apply",
 				"set EditorControlPanel width 4", "set EditorControlPanel height 2", "send EditorControlPanel Apply" }
 				.Concat(Tool("putUpWall", 5)).Concat(Tool("putUpWall", 1)).Concat(Path(0, 1, 2, 3, 7, 6, 5, 4))
-				.Append("send EditorSceneHandler OnClickPlay").Concat(Path(0, 1, 2, 3, 7, 6, 5, 4)).ToArray();
+				.Append("send EditorSceneHandler OnClickPlay").Concat(Path(0, 1, 2, 3, 7, 6, 5, 4))
+				.Concat(new[] { "set EditorControlPanel width 3", "set EditorControlPanel height 6", "send EditorControlPanel Apply" })
+				.Concat(Path(0, 3, 6, 9, 12, 15)).Append("send EditorSceneHandler OnClickPlay").ToArray();
 			string[] sc = s.Run(cmds);
 			Assert.Contains("editor board 5x5:\n  20 A a c c c\n  15 # a|C D c\n", sc[4]);
 			Assert.Contains("message: 4x2", sc[7]);
@@ -93,6 +98,9 @@ public class ToolJobTests
 			Assert.Contains("board 4x2:\n   4 A . . .\n       _\n   0 A . . .\n", sc[25]);
 			Assert.Contains("scene: EditorScene", sc[34]);
 			Assert.Contains("editor board 4x2:\n   4 A a a a\n       _\n   0 A a a a\n", sc[34]);
+			// A column taller than the board is wide is kept whole, in the editor and in play.
+			Assert.Contains("editor board 3x6:\n  15 A . .\n  12 a . .\n", sc[44]);
+			Assert.Contains("board 3x6:\n  15 A\n  12 .\n", sc[45]);
 		}
 	}
 

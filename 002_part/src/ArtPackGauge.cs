@@ -94,8 +94,8 @@ public class ArtPackGauge : MonoBehaviour {
         float start = 375f * cleared / 20f;
         cleared = packMan.Cleared;
         float end = 375f * cleared / 20f;
-        // Step per frame: with dur 1 the difference is split over about 60 frames.
-        float diff = (end - start) * dur / 60f;
+        // Step per frame: the difference is split over about dur * 60 frames, 60 with dur 1.
+        float diff = (end - start) / (dur * 60f);
 
         // No progress or a lower count leaves the bar and label unchanged.
         if (diff <= 0f) {

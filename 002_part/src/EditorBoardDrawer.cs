@@ -219,9 +219,9 @@ public class EditorBoardDrawer : MonoBehaviour
         for (int i = 0; i < flow.Length - 1; i++)
         {
             int fromIdx = flow[i];
-            // j caps each segment at widthNumber + 1 steps so an unreachable target cannot loop
-            // forever.
-            for (int j = 0; fromIdx != flow[i + 1] && j <= widthNumber; j++)
+            // Every step reaches a new tile, so j caps each segment at the board's tile count and
+            // a segment over rows and columns is drawn whole.
+            for (int j = 0; fromIdx != flow[i + 1] && j < tileList.Count; j++)
             {
                 int dif = flow[i + 1] - fromIdx;
 

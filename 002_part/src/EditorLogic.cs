@@ -435,9 +435,10 @@ public class EditorLogic : MonoBehaviour {
 	}
 	
 	private bool IsNearFromPrev () {
-		// With width 5, tile 7 accepts only 6, 8, 2 and 12.
+		// With width 5, tile 7 accepts only 6, 8, 2 and 12; a side step stays in its row, so 4 does
+		// not accept 5.
 		int diff = thisT.index - prevT.index ;
-		return (diff == 1 || diff == -1 || diff == widthNumber || diff == -widthNumber);
+		return ((diff == 1 || diff == -1) && thisT.index / widthNumber == prevT.index / widthNumber) || diff == widthNumber || diff == -widthNumber;
 	}
 	
 	private void CreatePipe () {

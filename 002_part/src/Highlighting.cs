@@ -30,6 +30,7 @@ public class Highlighting : BMRecycler {
 		if (highlight != null) {
 			StopCoroutine (highlight);
 		}
+		GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, 0f);
 	}
 
 

@@ -56,11 +56,12 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 		});
 		pager.customPages = allPages;
 		pager.PageCount = 5;
-		// Pages left from an earlier visit are cleaned before the list is filled again.
+		// Pages left from an earlier visit are cleaned and dropped before the list is filled again.
 		pageList.ForEach(delegate(LevelPage p)
 		{
 			p.Clean();
 		});
+		pageList.Clear();
 		for (int i = 0; i < num; i++)
 		{
 			// This assumes no more than five pages, so at most 150 levels; a larger pack indexes
@@ -78,7 +79,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 		pager.PageCount = num;
 		int num2;
 		// Opens on the page holding the level after the last cleared one: an index of 29 is the
-		// 30th level, so page 1 comes next. Pages stop at 4.
+		// 30th level, so page 1 comes next. Pages stop at 4, or at the pack's last page.
 		if (pack.LastClearedLevelIdx >= 119)
 		{
 			num2 = 4;
@@ -99,7 +100,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 		{
 			num2 = 0;
 		}
-		pager.ChangePage(num2, false, 0.5f);
+		pager.ChangePage(Mathf.Min(num2, num - 1), false, 0.5f);
 		RefreshUI();
 	}
 

@@ -157,9 +157,9 @@ public class Logic : MonoBehaviour
 				if(pipeLines[i].Contains(tile))
 				{
 					// The tiles are uncolored before the cut, since after it they are no longer in
-					// the list.
-					pipeLines[_colorIdx].ForEach(t => t.UnColorFloor());
-					DeletePipeThisAndAfter(tile, i);
+					// the list; the cut tail loses its links.
+					pipeLines[i].ForEach(t => t.UnColorFloor());
+					DeletePipeThisAndAfter(tile, i).ForEach(t => t.Set(null, null, -1));
 				}
 			}
 		}
@@ -695,9 +695,9 @@ public class Logic : MonoBehaviour
 
 	private void ShineTiles(int _colorIdx)
 	{
-		// Stopping by name ends a shine already running before a new one starts.
+		// Started and stopped by name, so a shine already running ends before a new one starts.
 		StopCoroutine("CoShineTiles");
-		StartCoroutine(CoShineTiles(_colorIdx));
+		StartCoroutine("CoShineTiles", _colorIdx);
 	}
 
 	private bool DoubleClickTile(Tile tile)

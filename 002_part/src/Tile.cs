@@ -291,7 +291,7 @@ public class Tile : BMRecycler {
 
 		Color startColor = new Color(color.r, color.g, color.b, 0);
 
-		// The loop stops only when alpha becomes exactly 1 through float sums of shineSpeed.
+		// Alpha is capped at 1, so the loop stops there whatever shineSpeed is.
 		while (alpha != 1)
 		{
 			if (alpha > 1)
@@ -302,7 +302,7 @@ public class Tile : BMRecycler {
 			// The pipe is cleared on every frame of the fade, so links set during it are undone.
 			Set(null, null, -1);
 
-			alpha += shineSpeed;
+			alpha = Mathf.Min(alpha + shineSpeed, 1f);
 			yield return null;
 		}
 	}

@@ -109,8 +109,9 @@ public static class TileUtil
 		{
 			int fromIdx = flow[i];
 
-			// At most width + 1 steps a segment, so an unreachable corner cannot loop forever.
-			for (var j = 0; fromIdx != flow[i + 1] && j <= width; j++)
+			// Every step reaches a new cell between two byte indices, so a segment has fewer than
+			// 256 steps, however tall the board.
+			for (var j = 0; fromIdx != flow[i + 1] && j <= byte.MaxValue; j++)
 			{
 				var dif = flow[i + 1] - fromIdx;
 

@@ -86,7 +86,8 @@ public class _Logic : MonoBehaviour
     ////////////////////////////////////////////////////////////
     void OnMouseDown(Vector3 pos)
     {
-        if (!IsMouseOnTile)
+        // A press starts a line only where CanAddPipe allows it: on a hole or on a pipe.
+        if (!IsMouseOnTile || !CanAddPipe(ThisT))
             return;
         downT = ThisT;
         didSmartConnect = false;
@@ -168,7 +169,7 @@ public class _Logic : MonoBehaviour
         // On release, a line of fewer than two tiles counts as a tap and is not kept.
         if(pipeLines[downT.ColorIdx].Count<2)
         {
-            RemovePipeUpto(ThisT);
+            RemovePipeUpto(downT);
             return;
         }
 
@@ -226,8 +227,8 @@ public class _Logic : MonoBehaviour
 
         else if(nextT != null)
         {
-            // A step is allowed only onto a tile whose holeColorIdx equals the color being drawn.
-            if (nextT.holeColorIdx != thisT.ColorIdx)
+            // A step onto a hole is allowed only when the hole has the color being drawn.
+            if (nextT.IsHole && nextT.holeColorIdx != thisT.ColorIdx)
                 return false;
             if (TileUtil.BlockedByWall(thisT, nextT))
                 return false;
@@ -241,7 +242,8 @@ public class _Logic : MonoBehaviour
 
     void AddPipe(Tile thisT)
     {
-        if (pipeLines[thisT.ColorIdx].Contains(thisT))
+        // The tile goes to the line being drawn, the pressed tile's color.
+        if (pipeLines[downT.ColorIdx].Contains(thisT))
             return;
 
         int prevColorIdx = thisT.ColorIdx;
@@ -263,15 +265,20 @@ public class _Logic : MonoBehaviour
                 hint.Hide(prevColorIdx);
         }
         
-        pipeLines[prevColorIdx].Add(thisT);
-        RefreshPipes(prevColorIdx);
+        pipeLines[downT.ColorIdx].Add(thisT);
+        RefreshPipes(downT.ColorIdx);
     }
+    /// <summary>
+    /// Cuts the line that holds the tile just before the tile; the tile and the rest of the line go
+    /// to removedList. A crossed tile already has color -1, so the line is found by the tile.
+    /// </summary>
     void RemovePipeUpto(Tile thisT)
     {
-        var pipeLine = pipeLines[thisT.ColorIdx];
+        var pipeLine = pipeLines.First(l => l.Contains(thisT));
         int tileReturnIdx = pipeLine.IndexOf(thisT);
         var realList = pipeLine.Take(tileReturnIdx);
-        removedList = realList.Skip(tileReturnIdx).ToList();
+        removedList = pipeLine.Skip(tileReturnIdx).ToList();
+        pipeLines[pipeLines.IndexOf(pipeLine)] = realList;
     }
     void StandingByLine(Tile thisT)
     {
@@ -310,8 +317,8 @@ public class _Logic : MonoBehaviour
             pipeLine[i].Set(prev, next, colorIdx);
         }
 
-        // apply change
-        removedList.ForEach(t => t.Set(null, null, -1));
+        // apply change; a removed tile that this line took again keeps its links
+        removedList.Where(t => !pipeLine.Contains(t)).ForEach(t => t.Set(null, null, -1));
         removedList.Where(t => !t.isStandingBy).ForEach(t => t.UnColorFloor());
         removedList.Clear();
     }
@@ -367,8 +374,8 @@ public class _Logic : MonoBehaviour
     }
     void ConnectToHole()
     {
-        pipeLines[ThisT.ColorIdx].Add(AnotherHole);
-        RefreshPipes(ThisT.ColorIdx);
+        pipeLines[downT.ColorIdx].Add(AnotherHole);
+        RefreshPipes(downT.ColorIdx);
     }
     bool IsConnectedBothHole(int colorIdx)
     {
@@ -377,7 +384,7 @@ public class _Logic : MonoBehaviour
     }
     bool StepOnStandingBy
     {
-        get { return pipeLines[ThisT.ColorIdx].Any(t => t.isStandingBy); }
+        get { return pipeLines[downT.ColorIdx].Any(t => t.isStandingBy); }
     }
     void RestoreStandingBy()
     {
@@ -410,7 +417,7 @@ public class _Logic : MonoBehaviour
     {
         Board.tileList.Where(t => t.isStandingBy).ForEach(t =>
         {
-            if (t.ColorIdx != ThisT.ColorIdx) // 내 색깔이라면 t가 같은 idx를 가지고 있기 때문에 넣어줄 필요 없음 (의도되지 않은 비어있기 때문에)
+            if (t.ColorIdx != downT.ColorIdx) // 내 색깔이라면 t가 같은 idx를 가지고 있기 때문에 넣어줄 필요 없음 (의도되지 않은 비어있기 때문에)
                 t.Set(null, null, -1);
 
             t.CancleStandingBy();
@@ -424,7 +431,7 @@ public class _Logic : MonoBehaviour
         get {
             // Stops only when the release tile is next to the other hole of its color and no wall
             // lies between them.
-            if (AnotherHole == null) return false;
+            if (AnotherHole == null || !IsMouseOnTile) return false;
             if (!TileUtil.IsNearBy(ThisT.index, AnotherHole.index)) return false;
             if (TileUtil.BlockedByWall(ThisT, AnotherHole)) return false;
 
@@ -441,7 +448,7 @@ public class _Logic : MonoBehaviour
     void ShineTiles(int colorIdx)
     {
         StopCoroutine("CoShineTiles");
-        StartCoroutine(CoShineTiles(colorIdx));
+        StartCoroutine("CoShineTiles", colorIdx);
     }
     IEnumerator CoShineTiles(int colorIdx)
     {
