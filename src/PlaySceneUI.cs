@@ -7,9 +7,8 @@ using PriveLio.Context;
 using System.Linq;
 using BMDataStructure.Dictionary;
 
-using PriveLio;
 using Data;
-using GarreToProtoSharp;
+using ProtoBuf;
 
 /// <summary>
 /// Rewrites every label and button state from the handler's static state and the logic. It holds no

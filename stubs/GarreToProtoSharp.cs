@@ -1,2 +1,0 @@
-// Stands in for the GarreToProtoSharp library; the scripts only import its namespace.
-namespace GarreToProtoSharp { }
