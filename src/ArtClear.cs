@@ -109,7 +109,7 @@ public class ArtClear : MonoBehaviour
 		for (int i = 0; i < pipeList.Count; i++)
 		{
 			pipeList[i].ShineColoredCover();
-			yield return new WaitForSeconds(0.03f);
+			yield return new WaitForSeconds(shineSpeed);
 		}
 		yield return new WaitForSeconds(1f);
 		yield break;

@@ -50,10 +50,10 @@ public class Band : MonoBehaviour
 	{
 		// Buttons are turned off here and are not turned back on anywhere in this class.
 		PlaySceneHandler.EnableBtn(false);
-		// Moves forward before showing, so the first word shown is index 1, and it wraps after 15,
-		// the array length.
+		// Moves forward before showing, so the first word shown is index 1, and it wraps at the
+		// array's end.
 		clearSentenceIndex++;
-		if (clearSentenceIndex == 15)
+		if (clearSentenceIndex == clearSentence.Length)
 		{
 			clearSentenceIndex = 0;
 		}

@@ -71,7 +71,7 @@ public class Director : MonoBehaviour
         // Players counted as rich get no ads run, and an active banner is turned off.
         if (!UncleBill.IsRich)
         {
-            Context.AdManager.Run(273);
+            Context.AdManager.Run(AdManagerMode.Banner | AdManagerMode.Interstitial | AdManagerMode.Video);
         }
         else if (BannerAnchor.BannerActive)
         {

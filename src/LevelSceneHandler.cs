@@ -47,7 +47,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 		pack = (Data.Package)param;
 		// Pages needed at 30 levels each, rounded up: 30 levels gives 1, 31 gives 2. An empty
 		// level array gives 1.
-		int num = (pack.levels.Length - 1) / 30 + 1;
+		int num = (pack.levels.Length - 1) / LevelPage.levelsPerPage + 1;
 		// Every page is switched on and all five are handed to the pager first, so GetComponent
 		// below can reach any of them before the count is cut back.
 		allPages.ForEach(delegate(GameObject p)
@@ -109,7 +109,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 		arrowLeft.SetActive(pager.PageIndex != 0);
 		// The right arrow hides on the last page, found with the same 30-per-page rule used in
 		// OnEnterScene.
-		arrowRight.SetActive(pager.PageIndex != (pack.levels.Length - 1) / 30);
+		arrowRight.SetActive(pager.PageIndex != (pack.levels.Length - 1) / LevelPage.levelsPerPage);
 		pageList.ForEach(delegate(LevelPage p)
 		{
 			p.Refresh();

@@ -25,7 +25,7 @@ public class TopOverlayHandler : MonoBehaviour, IUIOverlay {
 
 	public void OnEnterUIOveray(object param) {
         // Each entry resets zoom to the minimum.
-        zoomValue = 3f;
+        zoomValue = minZV;
         UpdateUI();
 	}
 
