@@ -38,23 +38,21 @@ public class ArtClear : MonoBehaviour
 	{
 		get
 		{
-			int num = Board.maxX;
-			int num2 = Board.maxY;
 			// Fits the longer side of the board into 5 units at 90%. A 10-wide board gives 0.45.
-			return Vector3.one * 5f / (float)((num < num2) ? num2 : num) * 0.9f;
+			return Vector3.one * 5f / ((Board.maxX < Board.maxY) ? Board.maxY : Board.maxX) * 0.9f;
 		}
 	}
 
 	public void Reset()
 	{
 		tileRoot.localPosition = Vector3.zero;
-		tileRoot.localScale = this.OriginScale;
+		tileRoot.localScale = OriginScale;
 		artClearCurtain.color = new Color(0f, 0f, 0f, 0f);
 	}
 
 	public void Show(Action callback)
 	{
-		base.StartCoroutine(this.CoShowArtClear(callback));
+		StartCoroutine(CoShowArtClear(callback));
 	}
 
 	private IEnumerator CoShowArtClear(Action callback)
@@ -79,7 +77,7 @@ public class ArtClear : MonoBehaviour
 			{
 				alpha = 1f;
 			}
-			tileRoot.localScale = Vector3.Lerp(this.OriginScale, this.OriginScale * 0.9f, alpha);
+			tileRoot.localScale = Vector3.Lerp(OriginScale, OriginScale * 0.9f, alpha);
 			alpha += boardZoomSpeed;
 			yield return wfef;
 		}
@@ -92,7 +90,6 @@ public class ArtClear : MonoBehaviour
 		yield return new WaitForSeconds(delayAfterShine);
 		artClearCurtain.color = new Color(0f, 0f, 0f, 0f);
 		callback();
-		yield break;
 	}
 
 	private void ShineTiles(int _colorIdx)
@@ -112,6 +109,5 @@ public class ArtClear : MonoBehaviour
 			yield return new WaitForSeconds(shineSpeed);
 		}
 		yield return new WaitForSeconds(1f);
-		yield break;
 	}
 }

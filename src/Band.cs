@@ -60,7 +60,7 @@ public class Band : MonoBehaviour
 		wordLabel.text = clearSentence[clearSentenceIndex];
 		wordShadow.text = wordLabel.text;
 		BMSoundHelper.Play("bubble_spread", false, 1f);
-		this.Animate(delegate
+		Animate(delegate
 		{
 			word.SetActive(false);
 			word.transform.localPosition = new Vector3(0f, 0f, -2f);
@@ -78,7 +78,7 @@ public class Band : MonoBehaviour
 
 	private void OnEscape()
 	{
-		this.Reset();
+		Reset();
 	}
 
 	private void Animate(Action callback = null)

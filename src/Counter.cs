@@ -30,7 +30,7 @@ public class Counter : MonoBehaviour
 		if (txcurrentCount == null)
 			txcurrentCount = new TextMeshProWrap<int>(countText, currentCount, string.Empty);
 		
-		this.Set(0);
+		Set(0);
 	}
 
 	/// <summary>
@@ -39,7 +39,7 @@ public class Counter : MonoBehaviour
 	public void Add(int count)
 	{
 		currentCount += count;
-		this.StartCountAnimation();
+		StartCountAnimation();
 	}
 
 	public void Set(int count, bool isUpdate = false)
@@ -48,7 +48,7 @@ public class Counter : MonoBehaviour
 
 		if (isUpdate)
 		{
-			this.StartCountAnimation();
+			StartCountAnimation();
 		}
 		else
 		{
@@ -60,11 +60,11 @@ public class Counter : MonoBehaviour
 	{
 		if (animationType == TYPE.NORMAL)
 		{
-			this.NormalCountAnimation();
+			NormalCountAnimation();
 		}
 		else if (animationType == TYPE.SCALE)
 		{
-			this.ScaleCountAnimation();
+			ScaleCountAnimation();
 		}
 		else
 		{
@@ -84,7 +84,7 @@ public class Counter : MonoBehaviour
 			// Kept alive so later counts restart the same sequence instead of building a new one.
 			seq.SetAutoKill(false);
 			seq.AppendInterval(inAniDuration + outAniDuration);
-			seq.OnUpdate(new TweenCallback(this.UpdateCountCallback)).OnComplete(new TweenCallback(this.SafeUpdateCountCallback));
+			seq.OnUpdate(UpdateCountCallback).OnComplete(SafeUpdateCountCallback);
 			seq.Play();
 		}
 		else
@@ -101,7 +101,7 @@ public class Counter : MonoBehaviour
 			seq.SetAutoKill(false);
 			seq.Append(countText.transform.DOScale(1.3f, inAniDuration).SetEase(inAniEaseType));
 			seq.Append(countText.transform.DOScale(1f, outAniDuration).SetEase(outAniEaseType));
-			seq.OnUpdate(new TweenCallback(this.UpdateCountCallback)).OnComplete(new TweenCallback(this.SafeUpdateCountCallback));
+			seq.OnUpdate(UpdateCountCallback).OnComplete(SafeUpdateCountCallback);
 			seq.Play();
 		}
 		else

@@ -47,7 +47,7 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 		pack = (Data.Package)param;
 		// Pages needed at 30 levels each, rounded up: 30 levels gives 1, 31 gives 2. An empty
 		// level array gives 1.
-		int num = (pack.levels.Length - 1) / LevelPage.levelsPerPage + 1;
+		int pageCount = (pack.levels.Length - 1) / LevelPage.levelsPerPage + 1;
 		// Every page is switched on and all five are handed to the pager first, so GetComponent
 		// below can reach any of them before the count is cut back.
 		allPages.ForEach(delegate(GameObject p)
@@ -62,45 +62,45 @@ public class LevelSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHandl
 			p.Clean();
 		});
 		pageList.Clear();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < pageCount; i++)
 		{
 			// This assumes no more than five pages, so at most 150 levels; a larger pack indexes
 			// past customPages.
-			LevelPage component = scrollArea.GetComponent<tk2dUIScrollPage>().customPages[i].GetComponent<LevelPage>();
-			pageList.Add(component);
-			component.Init(i, pack);
+			LevelPage levelPage = scrollArea.GetComponent<tk2dUIScrollPage>().customPages[i].GetComponent<LevelPage>();
+			pageList.Add(levelPage);
+			levelPage.Init(i, pack);
 		}
 		titleLabel.text = pack.title;
 		titleLabel.scale = ((titleLabel.text.Length <= 8) ? new Vector3(0.6f, 0.6f, 1f) : new Vector3(0.5f, 0.5f, 1f));
 		titleShadow.text = titleLabel.text;
 		titleShadow.scale = ((titleLabel.text.Length <= 8) ? new Vector3(0.8f, 0.8f, 1f) : new Vector3(0.67f, 0.67f, 1f));
 		// The pager is then narrowed to just the pages that were set up.
-		pager.customPages = pageList.Select((LevelPage p) => p.gameObject).ToArray();
-		pager.PageCount = num;
-		int num2;
+		pager.customPages = pageList.Select(p => p.gameObject).ToArray();
+		pager.PageCount = pageCount;
+		int openPage;
 		// Opens on the page holding the level after the last cleared one: an index of 29 is the
 		// 30th level, so page 1 comes next. Pages stop at 4, or at the pack's last page.
 		if (pack.LastClearedLevelIdx >= 119)
 		{
-			num2 = 4;
+			openPage = 4;
 		}
 		else if (pack.LastClearedLevelIdx >= 89)
 		{
-			num2 = 3;
+			openPage = 3;
 		}
 		else if (pack.LastClearedLevelIdx >= 59)
 		{
-			num2 = 2;
+			openPage = 2;
 		}
 		else if (pack.LastClearedLevelIdx >= 29)
 		{
-			num2 = 1;
+			openPage = 1;
 		}
 		else
 		{
-			num2 = 0;
+			openPage = 0;
 		}
-		pager.ChangePage(Mathf.Min(num2, num - 1), false, 0.5f);
+		pager.ChangePage(Mathf.Min(openPage, pageCount - 1), false, 0.5f);
 		RefreshUI();
 	}
 

@@ -149,7 +149,7 @@ public class Logic : MonoBehaviour
 
 		var fullFlow = TileUtil.GetFullFlow(flow);
 
-		for (var i = 0; i < (int)pipeLines.Count; i++)
+		for (var i = 0; i < pipeLines.Count; i++)
 		{
 			for (var j = 0; j < fullFlow.Count; ++j)
 			{

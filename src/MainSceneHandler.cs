@@ -40,10 +40,9 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 	private void Awake()
 	{
 		// Only the first instance is kept; later ones leave the static as it was.
-		bool flag = Instance == null;
-		if (flag)
+		if (Instance == null)
 		{
-			Instance = base.GetComponent<MainSceneHandler>();
+			Instance = GetComponent<MainSceneHandler>();
 		}
 		Debugger.Assert(Instance != null);
 	}
@@ -54,17 +53,14 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		ABTestGO.SetActive(false);
 		// TutoDone set to 1 marks the tutorial as done or skipped, and any other value counts as
 		// not done. Until then btns[0] and btns[1] stay hidden.
-		bool flag = PlayerPrefs.GetInt("TutoDone", 0) == 1;
-		if (!flag)
+		bool tutorialDone = PlayerPrefs.GetInt("TutoDone", 0) == 1;
+		if (!tutorialDone)
 		{
-			DWATTHelper.logEvent("tutorial", new object[]
-			{
-				"open"
-			});
+			DWATTHelper.logEvent("tutorial", "open");
 		}
-		btns[0].SetActive(flag);
-		btns[1].SetActive(flag);
-		tutoBtn.SetActive(!flag);
+		btns[0].SetActive(tutorialDone);
+		btns[1].SetActive(tutorialDone);
+		tutoBtn.SetActive(!tutorialDone);
 		RefreshUI();
 	}
 
@@ -87,11 +83,11 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		BMSoundHelper.Play("button_click", false, 1f);
 		// The last saved x and y go to the pack scene as whole numbers, along with the tag of the
 		// scene that called it.
-		Vector2 vector = SaveDataHandler.LoadLastSaved();
+		Vector2 lastSaved = SaveDataHandler.LoadLastSaved();
 		Scene.ChangeTo("PackageScene", new object[]
 		{
-			(int)vector.x,
-			(int)vector.y,
+			(int)lastSaved.x,
+			(int)lastSaved.y,
 			"mainScene"
 		});
 	}
@@ -109,21 +105,21 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 		Scene.ShowPopup("NoticePopup", param, delegate(object result)
 		{
 			BMSoundHelper.Play("popup", false, 1f);
-			string text = result as string;
-			if (text != null)
+			string answer = result as string;
+			if (answer != null)
 			{
 				// Only "yes" quits. "x", "no" and any other answer, including null, just close the
 				// popup.
-				if (text == "x")
+				if (answer == "x")
 				{
 					return;
 				}
-				if (text == "yes")
+				if (answer == "yes")
 				{
 					Application.Quit();
 					return;
 				}
-				if (text != "no")
+				if (answer != "no")
 				{
 					return;
 				}
@@ -148,12 +144,12 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 	private void OnClickAdfree()
 	{
 		BMSoundHelper.Play("button_click", false, 1f);
-		ShopItem shopItemByID = Context.UncleBill.GetShopItemByID("adfree");
-		Debugger.Assert(shopItemByID != null, "shopitem not found : adfree");
+		ShopItem item = Context.UncleBill.GetShopItemByID("adfree");
+		Debugger.Assert(item != null, "shopitem not found : adfree");
 		// The scene stays locked until the purchase callback runs, success or not, so the buttons
 		// cannot be pressed twice.
 		Scene.Lock("Loading");
-		StoreService.ProcessBuyItem(shopItemByID, delegate(bool success)
+		StoreService.ProcessBuyItem(item, delegate(bool success)
 		{
 			if (success)
 			{
@@ -172,10 +168,7 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 	private void OnClickTutorial()
 	{
 		BMSoundHelper.Play("button_click", false, 1f);
-		DWATTHelper.logEvent("tutorial", new object[]
-		{
-			"open"
-		});
+		DWATTHelper.logEvent("tutorial", "open");
 		// The tutorial is marked done before it starts, so leaving partway through still counts as
 		// done.
 		PlayerPrefs.SetInt("TutoDone", 1);
@@ -191,25 +184,22 @@ public class MainSceneHandler : MonoBehaviour, IGameScene, IHandlerBase
 	private void OnClickSkip()
 	{
 		BMSoundHelper.Play("button_click", false, 1f);
-		DWATTHelper.logEvent("tutorial", new object[]
-		{
-			"skip"
-		});
+		DWATTHelper.logEvent("tutorial", "skip");
 		PlayerPrefs.SetInt("TutoDone", 1);
 		PlayerPrefs.Save();
 		// Runs OnEnterScene again to swap the tutorial button for the normal buttons; nothing in
 		// it reads param.
-		this.OnEnterScene(null);
+		OnEnterScene(null);
 	}
 
 	private void OnClickABTest()
 	{
-		string @string = PlayerPrefs.GetString("DataSet", "NONE");
+		string dataSet = PlayerPrefs.GetString("DataSet", "NONE");
 		// Toggles between A and B. "NONE" or any value other than "A" leads to "A".
-		string text = (!@string.Equals("A")) ? "A" : "B";
-		DataContainer<Data.Root>.SetPostfix(text);
-		PlayerPrefs.SetString("DataSet", text);
+		string nextSet = (!dataSet.Equals("A")) ? "A" : "B";
+		DataContainer<Data.Root>.SetPostfix(nextSet);
+		PlayerPrefs.SetString("DataSet", nextSet);
 		PlayerPrefs.Save();
-		this.RefreshUI();
+		RefreshUI();
 	}
 }

@@ -57,7 +57,7 @@ public class PackageButton : BMRecycler
 	{
 		// packageIndex counts only live packs of this category, in data order, not their place in
 		// the full pack array. An index too large throws.
-		pack = DataContainer<Data.Root>.Data.packs.Where((Data.Package p) => p.onLive && p.packCategory.Equals(mode.ToString())).ToList()[packageIndex];
+		pack = DataContainer<Data.Root>.Data.packs.Where(p => p.onLive && p.packCategory.Equals(mode.ToString())).ToList()[packageIndex];
 		packageIdx = pack.num;
 		background.spriteName = "btn_" + pack.color;
 		artIcon.SetActive(false);
@@ -68,11 +68,11 @@ public class PackageButton : BMRecycler
 		}
 		desc_bg.spriteName = "bg_info_" + pack.color;
 		progress_bg.spriteName = "bg_info_" + pack.color;
-		lockBubble.SetActive(this.IsLocked);
-		progress.SetActive(!this.IsLocked);
+		lockBubble.SetActive(IsLocked);
+		progress.SetActive(!IsLocked);
 		lockWithLabel.SetActive(false);
 		lockWithKey.SetActive(false);
-		if (this.IsLocked)
+		if (IsLocked)
 		{
 			if (pack.unlockLevelNumber > 0)
 			{
@@ -82,7 +82,7 @@ public class PackageButton : BMRecycler
 				// unlock this pack. It can go negative if the count is already past the threshold.
 				DataContainer<Data.Root>.Data.packs.ForEach(delegate(Data.Package p)
 				{
-					cleared += p.levels.Count((Data.Level l) => l.record.isClear);
+					cleared += p.levels.Count(l => l.record.isClear);
 				});
 				locklabel.text = (pack.unlockLevelNumber - cleared).ToString();
 			}
@@ -103,7 +103,7 @@ public class PackageButton : BMRecycler
 	{
 		BMSoundHelper.Play("button_click", false, 1f);
 		// With the cheat on, locked packs can still be opened.
-		if (this.IsLocked && !Player.EnableCheat)
+		if (IsLocked && !Player.EnableCheat)
 		{
 			NoticeInfo param = new NoticeInfo(pack.title, pack.unlockDescription, false, "OK!", string.Empty, string.Empty);
 			Scene.ShowPopup("NoticePopup", param, null);

@@ -45,22 +45,22 @@ public class PackageSceneHandler : MonoBehaviour, IGameScene, IScrollLevel, IHan
 
 	public void OnEnterScene(object param)
 	{
-		int num = scrollArea_x.GetComponent<tk2dUIScrollPage>().customPages.Length;
+		int pageCount = scrollArea_x.GetComponent<tk2dUIScrollPage>().customPages.Length;
 		// Page components are collected only on the first entry and reused after that.
 		bool isFirstEnter = pageList.Count == 0;
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < pageCount; i++)
 		{
-			Page component;
+			Page page;
 			if (isFirstEnter)
 			{
-				component = scrollArea_x.GetComponent<tk2dUIScrollPage>().customPages[i].GetComponent<Page>();
-				pageList.Add(component);
+				page = scrollArea_x.GetComponent<tk2dUIScrollPage>().customPages[i].GetComponent<Page>();
+				pageList.Add(page);
 			}
 			else
 			{
-				component = pageList[i];
+				page = pageList[i];
 			}
-			component.Init(i, cam);
+			page.Init(i, cam);
 		}
 		RefreshUI();
 	}

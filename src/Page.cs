@@ -28,17 +28,15 @@ public class Page : MonoBehaviour
 
 	private List<PackageButton> packList = new List<PackageButton>();
 
-	public void Init(int pageInx, tk2dCamera cam)
+	public void Init(int pageIdx, tk2dCamera cam)
 	{
-		// Holds the total count of all packs.
-		int num = DataContainer<Data.Root>.Data.packs.Length;
-		int num2 = DataContainer<Data.Root>.Data.packs.Where((Data.Package p) => p.onLive && p.packCategory.Equals(mode.ToString())).Count();
+		int packCount = DataContainer<Data.Root>.Data.packs.Where(p => p.onLive && p.packCategory.Equals(mode.ToString())).Count();
 		// Extra scroll length for the banner, used only when UncleBill.IsRich holds.
-		float num3 = (!UncleBill.IsRich) ? 0f : bannerPadding;
+		float padding = (!UncleBill.IsRich) ? 0f : bannerPadding;
 		// Content height leaves two spare gaps past the last button.
-		float num4 = btnGapY * (float)(num2 + 2) + btnStartY + num3;
+		float contentLength = btnGapY * (packCount + 2) + btnStartY + padding;
 		bool isFirstInit = packList.Count == 0;
-		for (int i = 0; i < num2; i++)
+		for (int i = 0; i < packCount; i++)
 		{
 			PackageButton packageButton;
 			// Buttons come from the pool only once. The live pack count must not grow later, or
@@ -52,18 +50,18 @@ public class Page : MonoBehaviour
 			{
 				packageButton = packList[i];
 			}
-			packageButton.Init(i, new Action<int>(this.OnClickPackageButton), mode);
-			packageButton.transform.localPosition = new Vector3(btnX, btnStartY - btnGapY * (float)i, -2f);
+			packageButton.Init(i, OnClickPackageButton, mode);
+			packageButton.transform.localPosition = new Vector3(btnX, btnStartY - btnGapY * i, -2f);
 		}
 		// The banner height, turned from pixels into world units, is taken off the visible area so
 		// it does not cover the list.
 		scrollArea_y.VisibleAreaLength = cam.ScreenExtents.height + scrollArea_y.transform.localPosition.y;
-		scrollArea_y.ContentLength = num4;
+		scrollArea_y.ContentLength = contentLength;
 		if (BannerAnchor.BannerActive)
 		{
 			float bannerHeightInPixel = AdManager.GetBannerHeightInPixel();
-			float num5 = BMCommon.BMTool.ConvertPixelToWorldLength(cam.ScreenCamera, bannerHeightInPixel);
-			scrollArea_y.VisibleAreaLength -= num5;
+			float bannerHeight = BMCommon.BMTool.ConvertPixelToWorldLength(cam.ScreenCamera, bannerHeightInPixel);
+			scrollArea_y.VisibleAreaLength -= bannerHeight;
 		}
 	}
 

@@ -70,7 +70,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
             int progress = Board.tileList.Where(t => t.IsOccupied).Count;
             int all = Board.tileList.Count;
 
-            return (int)((float)progress / (float)all * 100);
+            return (int)((float)progress / all * 100);
         }
     }
 
@@ -104,7 +104,7 @@ public class PlaySceneHandler : MonoBehaviour, IGameScene, IHandlerBase
         get {
             int width = CurrentLevel.width;
             int height = CurrentLevel.height;
-            return Vector3.one * 5f / (float)((width >= height) ? width : height) * (CurrentLevel.isArtLevel ? 0.9f : 1f);
+            return Vector3.one * 5f / ((width >= height) ? width : height) * (CurrentLevel.isArtLevel ? 0.9f : 1f);
         }
     }
 
