@@ -76,9 +76,9 @@ public static class AccessOpt {
 	/// Compares as sets, so duplicates and counts are ignored: [1,1,2] matches [2,1].
 	/// </summary>
 	public static bool IsSameList<T>(this List<T> list1, List<T> list2) {
-		var inter11 = list1.Except(list2).ToList();
-		var inter12 = list2.Except(list1).ToList();
-		if (inter11.Any() || inter12.Any()) {
+		var onlyInList1 = list1.Except(list2).ToList();
+		var onlyInList2 = list2.Except(list1).ToList();
+		if (onlyInList1.Any() || onlyInList2.Any()) {
 			return false;
 		}
 		return true;

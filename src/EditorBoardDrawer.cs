@@ -125,14 +125,14 @@ public class EditorBoardDrawer : MonoBehaviour
 
             // Both ends are holes; each inner cell links from its predecessor, whose connect_to
             // takes the same direction.
-            EditorTileProperty tpHead = GetTilePp(fullFlow[0]);
+            EditorTileProperty tpHead = GetTileProperty(fullFlow[0]);
             tpHead.connect_to = AccessOpt.GetDirTo(fullFlow[0], fullFlow[1], widthNumber);
             tpHead.isHole = true;
 
             for (int i = 1; i < fullFlow.Count - 1; i++)
             {
-                tpHead = GetTilePp(fullFlow[i]);
-                EditorTileProperty tpPrev = GetTilePp(fullFlow[i - 1]);
+                tpHead = GetTileProperty(fullFlow[i]);
+                EditorTileProperty tpPrev = GetTileProperty(fullFlow[i - 1]);
 
                 tpHead.connect_from = AccessOpt.GetDirTo(fullFlow[i - 1], fullFlow[i], widthNumber);
                 tpPrev.connect_to = tpHead.connect_from;
@@ -140,8 +140,8 @@ public class EditorBoardDrawer : MonoBehaviour
                 tpHead.connect_to = AccessOpt.GetDirTo(fullFlow[i], fullFlow[i + 1], widthNumber);
             }
 
-            tpHead = GetTilePp(fullFlow[fullFlow.Count - 1]);
-            EditorTileProperty tpTail = GetTilePp(fullFlow[fullFlow.Count - 2]);
+            tpHead = GetTileProperty(fullFlow[fullFlow.Count - 1]);
+            EditorTileProperty tpTail = GetTileProperty(fullFlow[fullFlow.Count - 2]);
             tpHead.isHole = true;
             tpHead.connect_from = AccessOpt.GetDirTo(fullFlow[fullFlow.Count - 2], fullFlow[fullFlow.Count - 1], widthNumber);
             tpTail.connect_to = tpHead.connect_from;
@@ -213,9 +213,9 @@ public class EditorBoardDrawer : MonoBehaviour
         if (flow.Length == 0)
             return new List<byte>();
 
-        List<byte> dummyFlow = new List<byte>();
+        List<byte> fullFlow = new List<byte>();
 
-        dummyFlow.Add(flow[0]);
+        fullFlow.Add(flow[0]);
         for (int i = 0; i < flow.Length - 1; i++)
         {
             int fromIdx = flow[i];
@@ -231,11 +231,11 @@ public class EditorBoardDrawer : MonoBehaviour
                     fromIdx -= -dif >= widthNumber ? widthNumber : 1;
 
                 // Indices above 255 wrap in the byte cast.
-                dummyFlow.Add((byte)fromIdx);
+                fullFlow.Add((byte)fromIdx);
             }
         }
 
-        return dummyFlow;
+        return fullFlow;
     }
 
     bool IsNear(int prevIdx, int nextIdx)
@@ -244,7 +244,7 @@ public class EditorBoardDrawer : MonoBehaviour
         return (dif == 1 || dif == -1 || dif == widthNumber || dif == -widthNumber);
     }
 
-    EditorTileProperty GetTilePp(int index)
+    EditorTileProperty GetTileProperty(int index)
     {
         return tileList.FirstOrDefault(delegate (EditorTileProperty t)
         {

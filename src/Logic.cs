@@ -374,23 +374,23 @@ public class Logic : MonoBehaviour
 			// can be rerouted.
 			if(IsConnectedBothHole(colorIdx))
 			{
-				var thisTTT = pipeLines[colorIdx][pipeLines[colorIdx].Count - 2];
-				var nextTTT = TileUtil.GetNextNearTile(thisTTT, tile);
+				var secondToTheLast = pipeLines[colorIdx][pipeLines[colorIdx].Count - 2];
+				var localNextT = TileUtil.GetNextNearTile(secondToTheLast, tile);
 
-				if(CanAddPipe(thisTTT, nextTTT))
+				if(CanAddPipe(secondToTheLast, localNextT))
 				{
-					DragTo(thisTTT);
-					DragTo(nextTTT);
-					nextT = nextTTT;
+					DragTo(secondToTheLast);
+					DragTo(localNextT);
+					nextT = localNextT;
 				}
 				else
 				{
-					nextTTT = TileUtil.GetNextnearTileFromAnotherAxis(thisTTT, tile);
-					if(CanAddPipe(thisTTT, nextTTT))
+					localNextT = TileUtil.GetNextnearTileFromAnotherAxis(secondToTheLast, tile);
+					if(CanAddPipe(secondToTheLast, localNextT))
 					{
-						DragTo(thisTTT);
-						DragTo(nextTTT);
-						nextT = nextTTT;
+						DragTo(secondToTheLast);
+						DragTo(localNextT);
+						nextT = localNextT;
 					}
 					else
 					{
@@ -557,9 +557,9 @@ public class Logic : MonoBehaviour
 
 	private void GoAcross(Tile thisT)
 	{
-		var ot = Board.tileList.First(t => t != thisT && t.holeColorIdx == thisT.ColorIdx && t.IsEmpty);
+		var anotherHole = Board.tileList.First(t => t != thisT && t.holeColorIdx == thisT.ColorIdx && t.IsEmpty);
 
-		if( ot == null)
+		if( anotherHole == null)
 		{
 			return;
 		}
@@ -568,7 +568,7 @@ public class Logic : MonoBehaviour
 
 		for (int act = 0; act < actMax; ++act)
 		{
-			var nextT = TileUtil.GetSmartNextTile(thisT, ot);
+			var nextT = TileUtil.GetSmartNextTile(thisT, anotherHole);
 
 			if(CanAddPipe(thisT, nextT) && nextT.IsEmpty)
 			{
