@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using ProtoBuf;
 using ProtoBuf.Meta;
-using Data;
 namespace Data;
 
 public sealed class DataBuilder : TypeModel
@@ -53,18 +52,17 @@ public sealed class DataBuilder : TypeModel
 	/// </summary>
 	private static GameData Read(GameData value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
 			// Unknown field numbers are skipped rather than rejected, so newer data with extra
 			// fields still loads.
-			if (num != 100)
+			if (field != 100)
 			{
 				if (value == null)
 				{
-					GameData gameData = new GameData();
-					ProtoReader.NoteObject(gameData, source);
-					value = gameData;
+					value = new GameData();
+					ProtoReader.NoteObject(value, source);
 				}
 				source.SkipField();
 			}
@@ -72,24 +70,22 @@ public sealed class DataBuilder : TypeModel
 			{
 				if (value == null)
 				{
-					GameData gameData2 = new GameData();
-					ProtoReader.NoteObject(gameData2, source);
-					value = gameData2;
+					value = new GameData();
+					ProtoReader.NoteObject(value, source);
 				}
 
-				string a = source.ReadString();
-				if (a != null)
+				string text = source.ReadString();
+				if (text != null)
 				{
-					value.key = a;
+					value.key = text;
 				}
 			}
 		}
 
 		if (value == null)
 		{
-			GameData gameData3 = new GameData();
-			ProtoReader.NoteObject(gameData3, source);
-			value = gameData3;
+			value = new GameData();
+			ProtoReader.NoteObject(value, source);
 		}
 
 		return value;
@@ -132,12 +128,12 @@ public sealed class DataBuilder : TypeModel
 		{
 			// Null entries inside the array are dropped, not written. On reading back, the array
 			// is shorter and later items shift down one index.
-			foreach (byte[] array in flows)
+			foreach (byte[] flow in flows)
 			{
-				if (array != null)
+				if (flow != null)
 				{
 					ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-					ProtoWriter.WriteBytes(array, dest);
+					ProtoWriter.WriteBytes(flow, dest);
 				}
 			}
 		}
@@ -145,12 +141,12 @@ public sealed class DataBuilder : TypeModel
 		byte[][] walls = value.walls;
 		if (walls != null)
 		{
-			foreach (byte[] array2 in walls)
+			foreach (byte[] wall in walls)
 			{
-				if (array2 != null)
+				if (wall != null)
 				{
 					ProtoWriter.WriteFieldHeader(5, WireType.String, dest);
-					ProtoWriter.WriteBytes(array2, dest);
+					ProtoWriter.WriteBytes(wall, dest);
 				}
 			}
 		}
@@ -160,10 +156,10 @@ public sealed class DataBuilder : TypeModel
 		{
 			// Each block is written as its own header plus varint, the unpacked form. A negative
 			// int32 takes ten bytes as a varint.
-			foreach (int num2 in blocks)
+			foreach (int block in blocks)
 			{
 				ProtoWriter.WriteFieldHeader(6, WireType.Variant, dest);
-				ProtoWriter.WriteInt32(num2, dest);
+				ProtoWriter.WriteInt32(block, dest);
 			}
 		}
 
@@ -177,12 +173,12 @@ public sealed class DataBuilder : TypeModel
 		byte[][] artWalls = value.artWalls;
 		if (artWalls != null)
 		{
-			foreach (byte[] array3 in artWalls)
+			foreach (byte[] artWall in artWalls)
 			{
-				if (array3 != null)
+				if (artWall != null)
 				{
 					ProtoWriter.WriteFieldHeader(8, WireType.String, dest);
-					ProtoWriter.WriteBytes(array3, dest);
+					ProtoWriter.WriteBytes(artWall, dest);
 				}
 			}
 		}
@@ -201,63 +197,54 @@ public sealed class DataBuilder : TypeModel
 	/// </summary>
 	private static Level Read(Level value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				{
 					if (value == null)
 					{
-						Level level = new Level();
-						ProtoReader.NoteObject(level, source);
-						value = level;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int num2 = source.ReadInt32();
-					value.num = num2;
+					value.num = source.ReadInt32();
 					continue;
 				}
 			case 2:
 				{
 					if (value == null)
 					{
-						Level level2 = new Level();
-						ProtoReader.NoteObject(level2, source);
-						value = level2;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int num2 = source.ReadInt32();
-					value.width = num2;
+					value.width = source.ReadInt32();
 					continue;
 				}
 			case 3:
 				{
 					if (value == null)
 					{
-						Level level3 = new Level();
-						ProtoReader.NoteObject(level3, source);
-						value = level3;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int num2 = source.ReadInt32();
-					value.height = num2;
+					value.height = source.ReadInt32();
 					continue;
 				}
 			case 4:
 				{
 					if (value == null)
 					{
-						Level level4 = new Level();
-						ProtoReader.NoteObject(level4, source);
-						value = level4;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					byte[][] array = value.flows;
-					byte[][] array2;
+					byte[][] flows = value.flows;
 					List<byte[]> list = new List<byte[]>();
-					int num2 = source.FieldNumber;
 					// Consumes every consecutive entry with the same field number in one pass.
 					// TryReadFieldHeader only advances when the next header matches, so a
 					// different field ends the loop and is read by the outer while.
@@ -265,92 +252,58 @@ public sealed class DataBuilder : TypeModel
 					{
 						list.Add(ProtoReader.AppendBytes(null, source));
 					}
-					while (source.TryReadFieldHeader(num2));
+					while (source.TryReadFieldHeader(field));
 
 					// New entries are appended after any existing ones rather than replacing them.
 					// Example: existing flows of length 2 plus 3 read entries gives a 5-element
 					// array, with the old items at indexes 0-1. The same field split across the
 					// stream, or a merge into a pre-filled object, therefore accumulates.
-					byte[][] array3 = array;
-					int num3;
-					if (array == null)
+					int length = flows == null ? 0 : flows.Length;
+					byte[][] merged = new byte[length + list.Count][];
+					if (length != 0)
 					{
-						num3 = 0;
+						flows.CopyTo(merged, 0);
 					}
-					else
-					{
-						num3 = array3.Length;
-					}
-					num2 = num3;
-					array2 = new byte[num3 + list.Count][];
-					if (num2 != 0)
-					{
-						array.CopyTo(array2, 0);
-					}
-					list.CopyTo(array2, num2);
-					array2 = array2;
-					if (array2 != null)
-					{
-						value.flows = array2;
-					}
+					list.CopyTo(merged, length);
+					value.flows = merged;
 					continue;
 				}
 			case 5:
 				{
 					if (value == null)
 					{
-						Level level5 = new Level();
-						ProtoReader.NoteObject(level5, source);
-						value = level5;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					byte[][] array = value.walls;
-					byte[][] array2;
+					byte[][] walls = value.walls;
 					List<byte[]> list = new List<byte[]>();
-					int num2 = source.FieldNumber;
 					do
 					{
 						list.Add(ProtoReader.AppendBytes(null, source));
 					}
-					while (source.TryReadFieldHeader(num2));
+					while (source.TryReadFieldHeader(field));
 
-					byte[][] array4 = array;
-					int num4;
-					if (array == null)
+					int length = walls == null ? 0 : walls.Length;
+					byte[][] merged = new byte[length + list.Count][];
+					if (length != 0)
 					{
-						num4 = 0;
+						walls.CopyTo(merged, 0);
 					}
-					else
-					{
-						num4 = array4.Length;
-					}
-					num2 = num4;
-					array2 = new byte[num4 + list.Count][];
-					if (num2 != 0)
-					{
-						array.CopyTo(array2, 0);
-					}
-					list.CopyTo(array2, num2);
-					array2 = array2;
-					if (array2 != null)
-					{
-						value.walls = array2;
-					}
+					list.CopyTo(merged, length);
+					value.walls = merged;
 					continue;
 				}
 			case 6:
 				{
 					if (value == null)
 					{
-						Level level6 = new Level();
-						ProtoReader.NoteObject(level6, source);
-						value = level6;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int[] array5 = value.blocks;
-					int[] array6;
-					List<int> list2 = new List<int>();
-					int num2;
+					int[] blocks = value.blocks;
+					List<int> list = new List<int>();
 
 					// Accepts both encodings of a repeated int field. Separate entries each carry
 					// their own Variant header, while a packed block arrives as one
@@ -358,116 +311,81 @@ public sealed class DataBuilder : TypeModel
 					// unpacked form, but reading both keeps packed data loadable.
 					if (source.WireType != WireType.String)
 					{
-						num2 = source.FieldNumber;
 						do
 						{
-							list2.Add(source.ReadInt32());
+							list.Add(source.ReadInt32());
 						}
-						while (source.TryReadFieldHeader(num2));
+						while (source.TryReadFieldHeader(field));
 					}
 					else
 					{
 						SubItemToken subItemToken = ProtoReader.StartSubItem(source);
 						while (ProtoReader.HasSubValue(WireType.Variant, source))
 						{
-							list2.Add(source.ReadInt32());
+							list.Add(source.ReadInt32());
 						}
 						ProtoReader.EndSubItem(subItemToken, source);
 					}
 
-					int[] array7 = array5;
-					int num5;
-					if (array5 == null)
+					int length = blocks == null ? 0 : blocks.Length;
+					int[] merged = new int[length + list.Count];
+					if (length != 0)
 					{
-						num5 = 0;
+						blocks.CopyTo(merged, 0);
 					}
-					else
-					{
-						num5 = array7.Length;
-					}
-					num2 = num5;
-					array6 = new int[num5 + list2.Count];
-					if (num2 != 0)
-					{
-						array5.CopyTo(array6, 0);
-					}
-					list2.CopyTo(array6, num2);
-					array6 = array6;
-					if (array6 != null)
-					{
-						value.blocks = array6;
-					}
+					list.CopyTo(merged, length);
+					value.blocks = merged;
 					continue;
 				}
 			case 7:
 				{
 					if (value == null)
 					{
-						Level level7 = new Level();
-						ProtoReader.NoteObject(level7, source);
-						value = level7;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					bool b = source.ReadBoolean();
-					value.isArtLevel = b;
+					value.isArtLevel = source.ReadBoolean();
 					continue;
 				}
 			case 8:
 				{
 					if (value == null)
 					{
-						Level level8 = new Level();
-						ProtoReader.NoteObject(level8, source);
-						value = level8;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					byte[][] array = value.artWalls;
-					byte[][] array2;
+					byte[][] artWalls = value.artWalls;
 					List<byte[]> list = new List<byte[]>();
-					int num2 = source.FieldNumber;
 					do
 					{
 						list.Add(ProtoReader.AppendBytes(null, source));
 					}
-					while (source.TryReadFieldHeader(num2));
+					while (source.TryReadFieldHeader(field));
 
-					byte[][] array8 = array;
-					int num6;
-					if (array == null)
+					int length = artWalls == null ? 0 : artWalls.Length;
+					byte[][] merged = new byte[length + list.Count][];
+					if (length != 0)
 					{
-						num6 = 0;
+						artWalls.CopyTo(merged, 0);
 					}
-					else
-					{
-						num6 = array8.Length;
-					}
-					num2 = num6;
-					array2 = new byte[num6 + list.Count][];
-					if (num2 != 0)
-					{
-						array.CopyTo(array2, 0);
-					}
-					list.CopyTo(array2, num2);
-					array2 = array2;
-					if (array2 != null)
-					{
-						value.artWalls = array2;
-					}
+					list.CopyTo(merged, length);
+					value.artWalls = merged;
 					continue;
 				}
 			case 100:
 				{
 					if (value == null)
 					{
-						Level level9 = new Level();
-						ProtoReader.NoteObject(level9, source);
-						value = level9;
+						value = new Level();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.key = a;
+						value.key = text;
 					}
 					continue;
 				}
@@ -475,9 +393,8 @@ public sealed class DataBuilder : TypeModel
 			// This is reached only for unrecognised fields, because every case ends in continue.
 			if (value == null)
 			{
-				Level level10 = new Level();
-				ProtoReader.NoteObject(level10, source);
-				value = level10;
+				value = new Level();
+				ProtoReader.NoteObject(value, source);
 			}
 
 			source.SkipField();
@@ -485,9 +402,8 @@ public sealed class DataBuilder : TypeModel
 
 		if (value == null)
 		{
-			Level level11 = new Level();
-			ProtoReader.NoteObject(level11, source);
-			value = level11;
+			value = new Level();
+			ProtoReader.NoteObject(value, source);
 		}
 
 		return value;
@@ -525,12 +441,12 @@ public sealed class DataBuilder : TypeModel
 		string[] levelSceneTitle = value.levelSceneTitle;
 		if (levelSceneTitle != null)
 		{
-			foreach (string value2 in levelSceneTitle)
+			foreach (string sceneTitle in levelSceneTitle)
 			{
-				if (value2 != null)
+				if (sceneTitle != null)
 				{
 					ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-					ProtoWriter.WriteString(value2, dest);
+					ProtoWriter.WriteString(sceneTitle, dest);
 				}
 			}
 		}
@@ -629,38 +545,34 @@ public sealed class DataBuilder : TypeModel
 	/// </summary>
 	private static Package Read(Package value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			bool b;
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				{
 					if (value == null)
 					{
-						Package package = new Package();
-						ProtoReader.NoteObject(package, source);
-						value = package;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int num2 = source.ReadInt32();
-					value.num = num2;
+					value.num = source.ReadInt32();
 					continue;
 				}
 			case 2:
 				{
 					if (value == null)
 					{
-						Package package2 = new Package();
-						ProtoReader.NoteObject(package2, source);
-						value = package2;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.name = a;
+						value.name = text;
 					}
 					continue;
 				}
@@ -668,15 +580,14 @@ public sealed class DataBuilder : TypeModel
 				{
 					if (value == null)
 					{
-						Package package3 = new Package();
-						ProtoReader.NoteObject(package3, source);
-						value = package3;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.title = a;
+						value.title = text;
 					}
 					continue;
 				}
@@ -684,60 +595,42 @@ public sealed class DataBuilder : TypeModel
 				{
 					if (value == null)
 					{
-						Package package4 = new Package();
-						ProtoReader.NoteObject(package4, source);
-						value = package4;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string[] array = value.levelSceneTitle;
-					string[] array2;
+					string[] levelSceneTitle = value.levelSceneTitle;
 					List<string> list = new List<string>();
-					num = source.FieldNumber;
 					do
 					{
 						// Unlike the single strings, list entries are added even when ReadString
 						// returns null, so the result can hold null entries.
 						list.Add(source.ReadString());
 					}
-					while (source.TryReadFieldHeader(num));
+					while (source.TryReadFieldHeader(field));
 
-					string[] array3 = array;
-					int num2;
-					if (array == null)
+					int length = levelSceneTitle == null ? 0 : levelSceneTitle.Length;
+					string[] merged = new string[length + list.Count];
+					if (length != 0)
 					{
-						num2 = 0;
+						levelSceneTitle.CopyTo(merged, 0);
 					}
-					else
-					{
-						num2 = array3.Length;
-					}
-					num = num2;
-					array2 = new string[num2 + list.Count];
-					if (num != 0)
-					{
-						array.CopyTo(array2, 0);
-					}
-					list.CopyTo(array2, num);
-					array2 = array2;
-					if (array2 != null)
-					{
-						value.levelSceneTitle = array2;
-					}
+					list.CopyTo(merged, length);
+					value.levelSceneTitle = merged;
 					continue;
 				}
 			case 5:
 				{
 					if (value == null)
 					{
-						Package package5 = new Package();
-						ProtoReader.NoteObject(package5, source);
-						value = package5;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.description = a;
+						value.description = text;
 					}
 					continue;
 				}
@@ -745,15 +638,14 @@ public sealed class DataBuilder : TypeModel
 				{
 					if (value == null)
 					{
-						Package package6 = new Package();
-						ProtoReader.NoteObject(package6, source);
-						value = package6;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.unlockDescription = a;
+						value.unlockDescription = text;
 					}
 					continue;
 				}
@@ -761,15 +653,14 @@ public sealed class DataBuilder : TypeModel
 				{
 					if (value == null)
 					{
-						Package package7 = new Package();
-						ProtoReader.NoteObject(package7, source);
-						value = package7;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.releaseVersion = a;
+						value.releaseVersion = text;
 					}
 					continue;
 				}
@@ -777,15 +668,14 @@ public sealed class DataBuilder : TypeModel
 				{
 					if (value == null)
 					{
-						Package package8 = new Package();
-						ProtoReader.NoteObject(package8, source);
-						value = package8;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.packCategory = a;
+						value.packCategory = text;
 					}
 					continue;
 				}
@@ -793,41 +683,36 @@ public sealed class DataBuilder : TypeModel
 				{
 					if (value == null)
 					{
-						Package package9 = new Package();
-						ProtoReader.NoteObject(package9, source);
-						value = package9;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					b = source.ReadBoolean();
-					value.onSale = b;
+					value.onSale = source.ReadBoolean();
 					continue;
 				}
 			case 10:
 				{
 					if (value == null)
 					{
-						Package package10 = new Package();
-						ProtoReader.NoteObject(package10, source);
-						value = package10;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					b = source.ReadBoolean();
-					value.onLive = b;
+					value.onLive = source.ReadBoolean();
 					continue;
 				}
 			case 11:
 				{
 					if (value == null)
 					{
-						Package package11 = new Package();
-						ProtoReader.NoteObject(package11, source);
-						value = package11;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.color = a;
+						value.color = text;
 					}
 					continue;
 				}
@@ -835,15 +720,12 @@ public sealed class DataBuilder : TypeModel
 				{
 					if (value == null)
 					{
-						Package package12 = new Package();
-						ProtoReader.NoteObject(package12, source);
-						value = package12;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					Level[] array3 = value.levels;
-					Level[] array4;
-					List<Level> list2 = new List<Level>();
-					num = source.FieldNumber;
+					Level[] levels = value.levels;
+					List<Level> list = new List<Level>();
 					do
 					{
 						SubItemToken token = ProtoReader.StartSubItem(source);
@@ -852,82 +734,62 @@ public sealed class DataBuilder : TypeModel
 						// entry's length prefix.
 						Level level = Read((Level)null, source);
 						ProtoReader.EndSubItem(token, source);
-						list2.Add(level);
+						list.Add(level);
 					}
-					while (source.TryReadFieldHeader(num));
+					while (source.TryReadFieldHeader(field));
 
-					Level[] array5 = array3;
-					int num3;
-					if (array3 == null)
+					int length = levels == null ? 0 : levels.Length;
+					Level[] merged = new Level[length + list.Count];
+					if (length != 0)
 					{
-						num3 = 0;
+						levels.CopyTo(merged, 0);
 					}
-					else
-					{
-						num3 = array5.Length;
-					}
-					num = num3;
-					array4 = new Level[num3 + list2.Count];
-					if (num != 0)
-					{
-						array3.CopyTo(array4, 0);
-					}
-					list2.CopyTo(array4, num);
-					array4 = array4;
-					if (array4 != null)
-					{
-						value.levels = array4;
-					}
+					list.CopyTo(merged, length);
+					value.levels = merged;
 					continue;
 				}
 			case 13:
 				{
 					if (value == null)
 					{
-						Package package13 = new Package();
-						ProtoReader.NoteObject(package13, source);
-						value = package13;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					b = source.ReadBoolean();
-					value.isOpen = b;
+					value.isOpen = source.ReadBoolean();
 					continue;
 				}
 			case 14:
 				{
 					if (value == null)
 					{
-						Package package14 = new Package();
-						ProtoReader.NoteObject(package14, source);
-						value = package14;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int num2 = source.ReadInt32();
-					value.unlockLevelNumber = num2;
+					value.unlockLevelNumber = source.ReadInt32();
 					continue;
 				}
 			case 100:
 				{
 					if (value == null)
 					{
-						Package package15 = new Package();
-						ProtoReader.NoteObject(package15, source);
-						value = package15;
+						value = new Package();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.key = a;
+						value.key = text;
 					}
 					continue;
 				}
 			}
 			if (value == null)
 			{
-				Package package16 = new Package();
-				ProtoReader.NoteObject(package16, source);
-				value = package16;
+				value = new Package();
+				ProtoReader.NoteObject(value, source);
 			}
 
 			source.SkipField();
@@ -935,9 +797,8 @@ public sealed class DataBuilder : TypeModel
 
 		if (value == null)
 		{
-			Package package17 = new Package();
-			ProtoReader.NoteObject(package17, source);
-			value = package17;
+			value = new Package();
+			ProtoReader.NoteObject(value, source);
 		}
 
 		return value;
@@ -996,18 +857,17 @@ public sealed class DataBuilder : TypeModel
 
 	private static Root Read(Root value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				{
 					if (value == null)
 					{
-						Root root = new Root();
-						ProtoReader.NoteObject(root, source);
-						value = root;
+						value = new Root();
+						ProtoReader.NoteObject(value, source);
 					}
 
 					// Unlike the repeated fields, savedata is merged into the existing object when
@@ -1017,10 +877,9 @@ public sealed class DataBuilder : TypeModel
 					SubItemToken token = ProtoReader.StartSubItem(source);
 					GameData gameData = Read(savedata, source);
 					ProtoReader.EndSubItem(token, source);
-					GameData gameData2 = gameData;
-					if (gameData2 != null)
+					if (gameData != null)
 					{
-						value.savedata = gameData2;
+						value.savedata = gameData;
 					}
 					continue;
 				}
@@ -1028,15 +887,12 @@ public sealed class DataBuilder : TypeModel
 				{
 					if (value == null)
 					{
-						Root root2 = new Root();
-						ProtoReader.NoteObject(root2, source);
-						value = root2;
+						value = new Root();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					Package[] array = value.packs;
-					Package[] array2;
+					Package[] packs = value.packs;
 					List<Package> list = new List<Package>();
-					num = source.FieldNumber;
 					do
 					{
 						SubItemToken token = ProtoReader.StartSubItem(source);
@@ -1044,85 +900,53 @@ public sealed class DataBuilder : TypeModel
 						ProtoReader.EndSubItem(token, source);
 						list.Add(package);
 					}
-					while (source.TryReadFieldHeader(num));
+					while (source.TryReadFieldHeader(field));
 
-					Package[] array3 = array;
-					int num2;
-					if (array == null)
+					int length = packs == null ? 0 : packs.Length;
+					Package[] merged = new Package[length + list.Count];
+					if (length != 0)
 					{
-						num2 = 0;
+						packs.CopyTo(merged, 0);
 					}
-					else
-					{
-						num2 = array3.Length;
-					}
-					num = num2;
-					array2 = new Package[num2 + list.Count];
-					if (num != 0)
-					{
-						array.CopyTo(array2, 0);
-					}
-					list.CopyTo(array2, num);
-					array2 = array2;
-					if (array2 != null)
-					{
-						value.packs = array2;
-					}
+					list.CopyTo(merged, length);
+					value.packs = merged;
 					continue;
 				}
 			case 3:
 				{
 					if (value == null)
 					{
-						Root root3 = new Root();
-						ProtoReader.NoteObject(root3, source);
-						value = root3;
+						value = new Root();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					Wall[] array4 = value.walls;
-					Wall[] array5;
-					List<Wall> list2 = new List<Wall>();
-					num = source.FieldNumber;
+					Wall[] walls = value.walls;
+					List<Wall> list = new List<Wall>();
 					do
 					{
 						SubItemToken token = ProtoReader.StartSubItem(source);
 						Wall wall = Read((Wall)null, source);
 						ProtoReader.EndSubItem(token, source);
-						list2.Add(wall);
+						list.Add(wall);
 					}
-					while (source.TryReadFieldHeader(num));
+					while (source.TryReadFieldHeader(field));
 
-					Wall[] array6 = array4;
-					int num3;
-					if (array4 == null)
+					int length = walls == null ? 0 : walls.Length;
+					Wall[] merged = new Wall[length + list.Count];
+					if (length != 0)
 					{
-						num3 = 0;
+						walls.CopyTo(merged, 0);
 					}
-					else
-					{
-						num3 = array6.Length;
-					}
-					num = num3;
-					array5 = new Wall[num3 + list2.Count];
-					if (num != 0)
-					{
-						array4.CopyTo(array5, 0);
-					}
-					list2.CopyTo(array5, num);
-					array5 = array5;
-					if (array5 != null)
-					{
-						value.walls = array5;
-					}
+					list.CopyTo(merged, length);
+					value.walls = merged;
 					continue;
 				}
 			}
 
 			if (value == null)
 			{
-				Root root4 = new Root();
-				ProtoReader.NoteObject(root4, source);
-				value = root4;
+				value = new Root();
+				ProtoReader.NoteObject(value, source);
 			}
 
 			source.SkipField();
@@ -1130,9 +954,8 @@ public sealed class DataBuilder : TypeModel
 
 		if (value == null)
 		{
-			Root root5 = new Root();
-			ProtoReader.NoteObject(root5, source);
-			value = root5;
+			value = new Root();
+			ProtoReader.NoteObject(value, source);
 		}
 
 		return value;
@@ -1174,12 +997,12 @@ public sealed class DataBuilder : TypeModel
 		byte[][] walls = value.walls;
 		if (walls != null)
 		{
-			foreach (byte[] array in walls)
+			foreach (byte[] wall in walls)
 			{
-				if (array != null)
+				if (wall != null)
 				{
 					ProtoWriter.WriteFieldHeader(4, WireType.String, dest);
-					ProtoWriter.WriteBytes(array, dest);
+					ProtoWriter.WriteBytes(wall, dest);
 				}
 			}
 		}
@@ -1187,10 +1010,10 @@ public sealed class DataBuilder : TypeModel
 		int[] blocks = value.blocks;
 		if (blocks != null)
 		{
-			foreach (int num2 in blocks)
+			foreach (int block in blocks)
 			{
 				ProtoWriter.WriteFieldHeader(5, WireType.Variant, dest);
-				ProtoWriter.WriteInt32(num2, dest);
+				ProtoWriter.WriteInt32(block, dest);
 			}
 		}
 
@@ -1204,174 +1027,131 @@ public sealed class DataBuilder : TypeModel
 
 	private static Wall Read(Wall value, ProtoReader source)
 	{
-		int num;
-		while ((num = source.ReadFieldHeader()) > 0)
+		int field;
+		while ((field = source.ReadFieldHeader()) > 0)
 		{
-			switch (num)
+			switch (field)
 			{
 			case 1:
 				{
 					if (value == null)
 					{
-						Wall wall = new Wall();
-						ProtoReader.NoteObject(wall, source);
-						value = wall;
+						value = new Wall();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int num2 = source.ReadInt32();
-					value.num = num2;
+					value.num = source.ReadInt32();
 					continue;
 				}
 			case 2:
 				{
 					if (value == null)
 					{
-						Wall wall2 = new Wall();
-						ProtoReader.NoteObject(wall2, source);
-						value = wall2;
+						value = new Wall();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int num2 = source.ReadInt32();
-					value.width = num2;
+					value.width = source.ReadInt32();
 					continue;
 				}
 			case 3:
 				{
 					if (value == null)
 					{
-						Wall wall3 = new Wall();
-						ProtoReader.NoteObject(wall3, source);
-						value = wall3;
+						value = new Wall();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int num2 = source.ReadInt32();
-					value.height = num2;
+					value.height = source.ReadInt32();
 					continue;
 				}
 			case 4:
 				{
 					if (value == null)
 					{
-						Wall wall4 = new Wall();
-						ProtoReader.NoteObject(wall4, source);
-						value = wall4;
+						value = new Wall();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					byte[][] array = value.walls;
-					byte[][] array2;
+					byte[][] walls = value.walls;
 					List<byte[]> list = new List<byte[]>();
-					int num2 = source.FieldNumber;
 					do
 					{
 						list.Add(ProtoReader.AppendBytes(null, source));
 					}
-					while (source.TryReadFieldHeader(num2));
+					while (source.TryReadFieldHeader(field));
 
-					byte[][] array3 = array;
-					int num3;
-					if (array == null)
+					int length = walls == null ? 0 : walls.Length;
+					byte[][] merged = new byte[length + list.Count][];
+					if (length != 0)
 					{
-						num3 = 0;
+						walls.CopyTo(merged, 0);
 					}
-					else
-					{
-						num3 = array3.Length;
-					}
-					num2 = num3;
-					array2 = new byte[num3 + list.Count][];
-					if (num2 != 0)
-					{
-						array.CopyTo(array2, 0);
-					}
-					list.CopyTo(array2, num2);
-					array2 = array2;
-					if (array2 != null)
-					{
-						value.walls = array2;
-					}
+					list.CopyTo(merged, length);
+					value.walls = merged;
 					continue;
 				}
 			case 5:
 				{
 					if (value == null)
 					{
-						Wall wall5 = new Wall();
-						ProtoReader.NoteObject(wall5, source);
-						value = wall5;
+						value = new Wall();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					int[] array4 = value.blocks;
-					int[] array5;
-					List<int> list2 = new List<int>();
-					int num2;
+					int[] blocks = value.blocks;
+					List<int> list = new List<int>();
 
 					// As with Level.blocks, both packed and unpacked encodings are accepted here,
 					// though Write only emits unpacked entries.
 					if (source.WireType != WireType.String)
 					{
-						num2 = source.FieldNumber;
 						do
 						{
-							list2.Add(source.ReadInt32());
+							list.Add(source.ReadInt32());
 						}
-						while (source.TryReadFieldHeader(num2));
+						while (source.TryReadFieldHeader(field));
 					}
 					else
 					{
 						SubItemToken subItemToken = ProtoReader.StartSubItem(source);
 						while (ProtoReader.HasSubValue(WireType.Variant, source))
 						{
-							list2.Add(source.ReadInt32());
+							list.Add(source.ReadInt32());
 						}
 						ProtoReader.EndSubItem(subItemToken, source);
 					}
 
-					int[] array6 = array4;
-					int num4;
-					if (array4 == null)
+					int length = blocks == null ? 0 : blocks.Length;
+					int[] merged = new int[length + list.Count];
+					if (length != 0)
 					{
-						num4 = 0;
+						blocks.CopyTo(merged, 0);
 					}
-					else
-					{
-						num4 = array6.Length;
-					}
-					num2 = num4;
-					array5 = new int[num4 + list2.Count];
-					if (num2 != 0)
-					{
-						array4.CopyTo(array5, 0);
-					}
-					list2.CopyTo(array5, num2);
-					array5 = array5;
-					if (array5 != null)
-					{
-						value.blocks = array5;
-					}
+					list.CopyTo(merged, length);
+					value.blocks = merged;
 					continue;
 				}
 			case 100:
 				{
 					if (value == null)
 					{
-						Wall wall6 = new Wall();
-						ProtoReader.NoteObject(wall6, source);
-						value = wall6;
+						value = new Wall();
+						ProtoReader.NoteObject(value, source);
 					}
 
-					string a = source.ReadString();
-					if (a != null)
+					string text = source.ReadString();
+					if (text != null)
 					{
-						value.key = a;
+						value.key = text;
 					}
 					continue;
 				}
 			}
 			if (value == null)
 			{
-				Wall wall7 = new Wall();
-				ProtoReader.NoteObject(wall7, source);
-				value = wall7;
+				value = new Wall();
+				ProtoReader.NoteObject(value, source);
 			}
 
 			source.SkipField();
@@ -1379,9 +1159,8 @@ public sealed class DataBuilder : TypeModel
 
 		if (value == null)
 		{
-			Wall wall8 = new Wall();
-			ProtoReader.NoteObject(wall8, source);
-			value = wall8;
+			value = new Wall();
+			ProtoReader.NoteObject(value, source);
 		}
 
 		return value;
