@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 10 to 14: what follows a cleared level (clear popup, unlock, gift, art level, video for a
+/// What follows a cleared level (clear popup, unlock, gift, art level, video for a
 /// hint), played through the console host as a player would.
 /// </summary>
 public class ClearJobTests
@@ -81,7 +81,7 @@ public class ClearJobTests
 	}
 
 	[Fact]
-	public void Job10_ClearShowsPopupWhoseButtonsActAndSavesTheClearAndBestMoves()
+	public void ClearShowsPopupWhoseButtonsActAndSavesTheClearAndBestMoves()
 	{
 		using (Session s = new Session())
 		{
@@ -134,7 +134,7 @@ public class ClearJobTests
 	}
 
 	[Fact]
-	public void Job11_ThirdClearOpensSquareAnnouncedOnceAndOfferedToGo()
+	public void ThirdClearOpensSquareAnnouncedOnceAndOfferedToGo()
 	{
 		using (Session s = new Session())
 		{
@@ -186,7 +186,7 @@ public class ClearJobTests
 	}
 
 	[Fact]
-	public void Job12_GiftAtLevel30GivesOneHintThenClearPopup()
+	public void GiftAtLevel30GivesOneHintThenClearPopup()
 	{
 		using (Session s = new Session())
 		{
@@ -214,7 +214,7 @@ public class ClearJobTests
 	}
 
 	[Fact]
-	public void Job13_ArtLevelPlaysArtClearThenPopupWithArtGauge()
+	public void ArtLevelPlaysArtClearThenPopupWithArtGauge()
 	{
 		using (Session s = new Session())
 		{
@@ -237,7 +237,7 @@ public class ClearJobTests
 	}
 
 	[Fact]
-	public void Job14_WatchButtonGivesHintAfterVideoAndRequestFailedWithoutNetwork()
+	public void WatchButtonGivesHintAfterVideoAndRequestFailedWithoutNetwork()
 	{
 		using (Session s = new Session())
 		{

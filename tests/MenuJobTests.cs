@@ -5,7 +5,8 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The menu jobs (1, 3, 4, 15-21) driven through the console host as a player would.
+/// The menu jobs (start, packs, levels, pause, settings, store, ad-free, daily reward, back key, A/B)
+/// driven through the console host as a player would.
 /// </summary>
 public class MenuJobTests
 {
@@ -58,7 +59,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job01_StartShowsMainSceneThenDailyRewardFromSecondLaunch()
+	public void StartShowsMainSceneThenDailyRewardFromSecondLaunch()
 	{
 		using (var s = new Session())
 		{
@@ -75,7 +76,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job03_PackagesByCategoryWithProgressLocksAndNotice()
+	public void PackagesByCategoryWithProgressLocksAndNotice()
 	{
 		using (var s = new Session())
 		{
@@ -103,7 +104,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job04_LevelPagesOpenAfterLastClearAndLevelOpensPlay()
+	public void LevelPagesOpenAfterLastClearAndLevelOpensPlay()
 	{
 		using (var s = new Session())
 		{
@@ -129,7 +130,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job15_PauseResumesGoesToMainOrOpensSettings()
+	public void PauseResumesGoesToMainOrOpensSettings()
 	{
 		using (var s = new Session())
 		{
@@ -146,7 +147,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job16_SettingsTogglesPersistAndButtonsAct()
+	public void SettingsTogglesPersistAndButtonsAct()
 	{
 		using (var s = new Session())
 		{
@@ -170,7 +171,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job17_StoreShowsHintsAndGrantsNothingUnpaid()
+	public void StoreShowsHintsAndGrantsNothingUnpaid()
 	{
 		using (var s = new Session())
 		{
@@ -192,7 +193,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job18_AdfreeUnpaidKeepsTheButton()
+	public void AdfreeUnpaidKeepsTheButton()
 	{
 		using (var s = new Session())
 		{
@@ -205,7 +206,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job19_DailyRewardGivesTheDaysHintsMarksAndCloses()
+	public void DailyRewardGivesTheDaysHintsMarksAndCloses()
 	{
 		using (var s = new Session())
 		{
@@ -226,7 +227,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job20_BackKeyGoesBackAndAsksBeforeQuitting()
+	public void BackKeyGoesBackAndAsksBeforeQuitting()
 	{
 		using (var s = new Session())
 		{
@@ -262,7 +263,7 @@ public class MenuJobTests
 	}
 
 	[Fact]
-	public void Job21_ABButtonSwitchesDataSetLabelAndLevels()
+	public void ABButtonSwitchesDataSetLabelAndLevels()
 	{
 		using (var s = new Session())
 		{

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 and 5 to 9 played through the console host: the tutorial, drawing pipes, undo, reset,
+/// The play jobs, played through the console host: the tutorial, drawing pipes, undo, reset,
 /// hint and the previous / next level buttons.
 /// </summary>
 public class PlayJobTests
@@ -50,7 +50,7 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void Job2_TutorialPlaysTwoLevelsThenMainScene_SkipShowsTheNormalButtons()
+	public void TutorialPlaysTwoLevelsThenMainScene_SkipShowsTheNormalButtons()
 	{
 		using (var s = new Session())
 		{
@@ -78,7 +78,7 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void Job5_PipesFollowStopAtWallsBlocksHolesCutAndGiveBackJoinAndRouteOnDoubleTap()
+	public void PipesFollowStopAtWallsBlocksHolesCutAndGiveBackJoinAndRouteOnDoubleTap()
 	{
 		using (var s = new Session())
 		{
@@ -109,7 +109,7 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void Job6_UndoReturnsTheCutPipeAndTheMoveCount()
+	public void UndoReturnsTheCutPipeAndTheMoveCount()
 	{
 		using (var s = new Session())
 		{
@@ -124,7 +124,7 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void Job7_ResetEmptiesTheBoardAndTheCounters()
+	public void ResetEmptiesTheBoardAndTheCounters()
 	{
 		using (var s = new Session())
 		{
@@ -138,7 +138,7 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void Job8_HintCompletesTheFirstUnsolvedColourAndSpendsOne_NoneLeftOpensTheStore()
+	public void HintCompletesTheFirstUnsolvedColourAndSpendsOne_NoneLeftOpensTheStore()
 	{
 		using (var s = new Session())
 		{
@@ -168,7 +168,7 @@ public class PlayJobTests
 	}
 
 	[Fact]
-	public void Job9_PrevGoesBack_NextOnlyUpToTheLastClearedLevel_NotOnTheLastLevel()
+	public void PrevGoesBack_NextOnlyUpToTheLastClearedLevel_NotOnTheLastLevel()
 	{
 		using (var s = new Session())
 		{

@@ -8,7 +8,7 @@ using Data;
 using Xunit;
 
 /// <summary>
-/// The tool jobs (22-27): level editor, pack files, zoom bar, daily reminders, game data, count label.
+/// The tool jobs: level editor, pack files, zoom bar, daily reminders, game data, count label.
 /// </summary>
 public class ToolJobTests
 {
@@ -52,7 +52,7 @@ public class ToolJobTests
 	}
 
 	[Fact]
-	public void Job22_EditorDrawsLinesAndTogglesTools()
+	public void EditorDrawsLinesAndTogglesTools()
 	{
 		using (var s = new Session())
 		{
@@ -76,7 +76,7 @@ public class ToolJobTests
 	}
 
 	[Fact]
-	public void Job22_EditorPanelAppliesLevelAndSizeAndPlaysBack()
+	public void EditorPanelAppliesLevelAndSizeAndPlaysBack()
 	{
 		using (var s = new Session())
 		{
@@ -105,7 +105,7 @@ public class ToolJobTests
 	}
 
 	[Fact]
-	public void Job23_PackFilesSortedAndLowered()
+	public void PackFilesSortedAndLowered()
 	{
 		Level[] levels = ((Root)Read(Shipped("A"), typeof(Root))).packs[3].levels;
 		int[] nums = levels.Select(l => l.num).ToArray();
@@ -149,7 +149,7 @@ public class ToolJobTests
 	}
 
 	[Fact]
-	public void Job24_ZoomBarResetsOnEntryAndMapsPointerTo3To15()
+	public void ZoomBarResetsOnEntryAndMapsPointerTo3To15()
 	{
 		World.Fresh();
 		TopOverlayHandler bar = EngineLoop.AllObjects.Select(g => g.GetComponent<TopOverlayHandler>()).First(h => h != null);
@@ -169,7 +169,7 @@ public class ToolJobTests
 	}
 
 	[Fact]
-	public void Job25_RemindersFollowStartDateAndReceivedDays()
+	public void RemindersFollowStartDateAndReceivedDays()
 	{
 		World.Fresh();
 		Director director = EngineLoop.AllObjects.Select(g => g.GetComponent<Director>()).First(d => d != null);
@@ -197,7 +197,7 @@ public class ToolJobTests
 	}
 
 	[Fact]
-	public void Job26_ShippedDataLoadsAndWritesBackTheSame()
+	public void ShippedDataLoadsAndWritesBackTheSame()
 	{
 		foreach (string set in new[] { "A", "B" })
 		{
@@ -236,7 +236,7 @@ public class ToolJobTests
 	}
 
 	[Fact]
-	public void Job27_CounterStepsToTheCount()
+	public void CounterStepsToTheCount()
 	{
 		GameObject go = new GameObject("counter");
 		TMPro.TextMeshPro text = go.AddComponent<TMPro.TextMeshPro>();
