@@ -17,7 +17,7 @@ public class PackageProgress : MonoBehaviour
 		progressLabel.text = pack.StarCount + "/" + pack.MaxStarCount;
 		// The bar is 170 units at full stars. 5 of 10 stars gives 85. A MaxStarCount of 0 divides
 		// by zero.
-		bar_center.dimensions = new Vector3(170f * (float)pack.StarCount / (float)pack.MaxStarCount, 35f);
+		bar_center.dimensions = new Vector3(170f * pack.StarCount / pack.MaxStarCount, 35f);
 		// The right end cap shows only when every star is earned.
 		bar_right.SetActive(pack.StarCount == pack.MaxStarCount);
 	}
