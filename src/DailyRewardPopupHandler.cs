@@ -21,9 +21,6 @@ public class DailyRewardPopupHandler : MonoBehaviour, IPopupWnd {
     [SerializeField]
     private float closeSpeed;
 
-
-    private static Action<DailyRewardIcon> any;
-            
 	public void DoDataExchange() {
 	}
 

@@ -14,8 +14,6 @@ public class SettingPopupHandler : MonoBehaviour, IPopupWnd {
     [SerializeField]
     private tk2dSprite NotiSpr;
 
-    private static Dictionary<string, int> aoa;
-
 	public void DoDataExchange() {
 	}
 
