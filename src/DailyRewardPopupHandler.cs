@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PriveLio;
-using System;
 using PriveLio.Date;
  
 /// <summary>

@@ -1,7 +1,6 @@
 using PriveLio;
 using PriveLio.R2;
 using PriveLio.Store;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 /// <summary>
 /// Toggles sound, music and notifications; icons are refreshed after every click.
